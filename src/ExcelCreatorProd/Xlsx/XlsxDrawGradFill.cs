@@ -1,0 +1,49 @@
+using System;
+using System.Drawing;
+using System.Collections.Generic;
+
+namespace JalvoRia.Xlsx
+{
+    internal class XlsxDrawGradFillGs
+    {
+        internal int pos;
+        internal string srgbClr_val;
+    }
+
+    internal class XlsxDrawGradFill : XlsxDisposable
+    {
+        internal String flip;
+        internal String path;
+        internal int rotWithShape;
+        internal bool lin_Valid;
+        internal int lin_ang;
+        internal int lin_scaled;
+        internal Rectangle path_fillToRect = new Rectangle(0,0,0,0);
+        internal Rectangle tileRect = new Rectangle(0, 0, 0, 0);
+        internal List<XlsxDrawGradFillGs> gsLst = new List<XlsxDrawGradFillGs>();
+
+        protected override void Dispose(bool disposing)
+        {
+            if (!this.disposed)
+            {
+                if (disposing)
+                {                    
+                    this.gsLst.Clear();
+                    this.gsLst = null;
+                }
+                this.disposed = true;
+            }
+        }
+        internal XlsxDrawGradFill CopyTo(XlsxDrawGradFill s)
+        {
+            int Cnt = s.gsLst.Count;
+            for (int idx = 0; idx < Cnt; idx++)
+            {
+                XlsxDrawGradFillGs gsWk = new XlsxDrawGradFillGs();
+                gsWk = s.gsLst[idx];
+                this.gsLst.Add(gsWk);
+            }
+            return this;
+        }
+    }
+}

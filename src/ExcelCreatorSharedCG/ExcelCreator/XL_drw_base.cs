@@ -1,0 +1,12 @@
+namespace JalvoRia.Xlsx
+{
+	internal class XlsxBaseDrw : XlsxBase
+	{
+        internal XlsxDrawType optionParam;
+
+        public XlsxBaseDrw()
+            : base()
+        {
+        }
+	}
+}

@@ -1,0 +1,150 @@
+using System;
+using System.Xml;
+
+namespace JalvoRia.Xlsx
+{
+	/// <summary>
+	/// CT_cNvPr (Non-Visual Drawing Properties [DrawingML])
+	/// </summary>
+	internal class CT_cNvPr : XlsxBase
+	{
+		internal XlsxBaseAttr descr;	// Object add information
+		internal XlsxBaseAttr hidden;	// xsd:boolean
+		internal XlsxBaseAttr id;		// X document object number
+		internal XlsxBaseAttr name;		// X name of the document object
+
+		// extension
+		internal CT_ext ext;			// CT_PositiveSize (Extent size)
+		internal CT_extLst extLst;		// CT_ExtensionList (Option list)
+
+		//
+		// Method:  CT_cNvPr()
+		//
+		/// <summary>
+		/// Constructor
+		/// </summary>
+		//
+		public CT_cNvPr()
+		{
+		}
+
+		//
+		// Method:  CT_cNvPr(reader, parent)
+		//
+		/// <summary>
+		/// Constructor
+		/// </summary>
+		/// <param name="reader">An XmlReader object</param>
+		/// <param name="parent">An object to set as a parent of this object (XlsxBase object)</param>
+		/// <returns></returns>
+		//
+		public CT_cNvPr(XmlReader reader, XlsxBase parent)
+		{
+			SetParent(parent, null);
+			GetElementData(reader);
+		}
+
+
+		// Method:  Dispose(disposing)
+		/// <summary>
+		/// Releases the resources occupied by an object
+		/// When you are finished working with an object of this class,
+		/// be sure to call this method.
+		/// </summary>
+		/// <param name="disposing">Whether or not to force destruction.
+		///		If set to 'true', the destructor of the object is called forcibly and if set to 'false', this method does nothing.</param>
+		//
+		protected override void Dispose(bool disposing)
+		{
+			if (!disposed)
+			{
+				if (disposing)
+				{
+					// Release the resources occupied by managed objects
+					ext = null;
+				}
+			}
+
+			// call the Dispose method of the base class
+			base.Dispose(disposing);
+		}
+
+
+		// Method:  GetElementData(reader)
+		/// <summary>
+		/// Get a Non-Visual Drawing attribute from XmlReader
+		/// </summary>
+		/// <param name="reader">XmlReader</param>
+		/// <returns>true: normal termination, false: error</returns>
+		//
+		internal override bool GetElementData(XmlReader reader)
+		{
+			SetOriginalNodeName(reader);
+
+#if DEBUG
+			if (reader.HasAttributes)
+				System.Diagnostics.Debug.WriteLine(originalNodeName +
+					" - attribute count=" + reader.AttributeCount);
+#endif
+
+			if (reader.HasAttributes)
+			{
+				// Scan attributes
+				for (int ix = reader.AttributeCount, i = 0; i < ix; i++)
+				{
+					reader.MoveToAttribute(i);
+
+#if DEBUG
+					System.Diagnostics.Debug.WriteLine("attr=" + reader.Name + "=" + reader.Value);
+#endif
+					switch (reader.Name)
+					{
+						case "id":
+							GET_ELEMNTDATA_MACRO_ATTRIBUTES(ref id, reader);
+							continue;
+
+						case "name":
+							GET_ELEMNTDATA_MACRO_ATTRIBUTES(ref name, reader);
+							continue;
+
+						case "descr":
+							GET_ELEMNTDATA_MACRO_ATTRIBUTES(ref descr, reader);
+							continue;
+
+						case "hidden":
+							GET_ELEMNTDATA_MACRO_ATTRIBUTES(ref hidden, reader);
+							continue;
+
+						default:
+							LearnAttribute(reader.Name, reader.Value, null, false, -1);
+							break;
+					}
+				}
+				// To restore
+				reader.MoveToElement();
+			}
+
+			if (reader.IsEmptyElement) return true;
+			while (reader.Read())
+			{
+				// Read node name in the form of a: xxx
+				if (reader.NodeType == XmlNodeType.EndElement)
+					break;
+				if (reader.NodeType == XmlNodeType.Element)
+				{
+					switch (reader.Name)
+					{
+						case "a:extLst":
+							GET_ELEMNTDATA_MACRO_CHILD_NODE(ref extLst, reader);
+							break;
+
+						default:
+							AppendDefaultNodeList(reader);
+							break;
+					}
+				}
+			}
+			return true;
+		}
+	}
+}
