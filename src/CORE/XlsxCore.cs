@@ -120,7 +120,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
                 MutexSecurity mutexSecurity = new MutexSecurity();
                 MutexAccessRule accessRule = new MutexAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), MutexRights.Modify | MutexRights.Synchronize, AccessControlType.Allow);
                 mutexSecurity.AddAccessRule(accessRule);
-                mutex = new Mutex(false, mutexName, out createdNew, mutexSecurity);
+                mutex = MutexAcl.Create(false, mutexName, out createdNew, mutexSecurity);
             }
             catch(NotSupportedException){
                 mutex = new Mutex(false, mutexName);
@@ -1233,6 +1233,57 @@ namespace JalvoRia.ExcelCreator.Xlsx
                 SetError(retError);
                 return;
             }
+        }
+                #endregion
+
+        #region ブック情報
+        // ブックが開かれていて、コンポーネントキーで生成されているか
+        private bool IsValid(){
+            if(componentKey != _COMPONENT_KEY || xlsxBookInfo == null || xlsxBookInfo.xlsxBookData == null){
+                SetError(ErrorNo.NOT_EXISTS_BOOK);
+                return false;
+            }
+            return true;
+        }
+
+        // ローカル変数の初期化(オープン時はエラーもクリア)
+        private void Initialize(bool open){
+            cellString = "";
+            cellMode = CellMode.Cell;
+            cellRectangle = new Rectangle(-1,-1,-1,-1);
+            colorPalettes = null;
+            if(open){
+                errorNo = ErrorNo.NONE;
+            }
+        }
+
+        // ブック情報の初期化
+        private void InitBookInfo(XlsxBookInfo bookInfo){
+            bookInfo.xlsxZip = null;
+            bookInfo.xlsxBookData = null;
+            bookInfo.xlsxSheetData = null;
+            bookInfo.openMode = OpenMode.NotOpen;
+            bookInfo.sheetNo = 0;
+            bookInfo.fileName = null;
+            bookInfo.embedName = null;
+            bookInfo.defaultFontName = null;
+            bookInfo.defaultFontPoint = 11.0d;
+            bookInfo.defaultColWidth = 0;
+            bookInfo.defaultCharWidth = 0;
+            bookInfo.outStream = null;
+            bookInfo.initFormulaAnswer = false;
+            bookInfo.fullCalcOnLoad = false;
+        }
+
+        // ブック情報の解放
+        private void TermBookInfo(XlsxBookInfo bookInfo){
+            if(bookInfo.xlsxBookData != null){
+                bookInfo.xlsxBookData.Dispose();
+            }
+            if(bookInfo.xlsxZip != null){
+                bookInfo.xlsxZip.Dispose();
+            }
+            InitBookInfo(bookInfo);
         }
         #endregion
     }

@@ -270,6 +270,66 @@ namespace JalvoRia.ExcelCreator.Xlsx {
 		}
 
 		/// <summary>
+		/// Set one cell style to the current Pos / Cell
+		/// </summary>
+		/// <param name="cellStyles">cell style</param>
+		/// <param name="s">string value</param>
+		/// <param name="dbl">double value</param>
+		/// <param name="val">int value</param>
+		private void SetCellStyles(CellStyles cellStyles, string s, double dbl, int val) {
+			if (xlsxBookInfo.xlsxSheetData == null) {
+				SetError(ErrorNo.E_NOTSELECT_SHEET);
+				return;
+			}
+			string cell = cellString;
+			string work = "";
+			string varName = "";
+			ErrorNo err = 0;
+			bool ret = false;
+			do {
+				if (!string.IsNullOrEmpty(work)) {
+					cell = work;
+				}
+				Rectangle rect = CellToPosition(xlsxBookInfo.xlsxBookData, cell, ref work, ref varName);
+				if (!string.IsNullOrEmpty(varName)) {
+					int idx = -1;
+					int cnt = -1;
+					ret = xlsxBookInfo.xlsxSheetData.GetVarIndexPosition(varName, ref idx, ref cnt);
+					if (ret) {
+						for (int i = 0; i < cnt; i++) {
+							XlsxVarNameDef def = xlsxBookInfo.xlsxSheetData.GetVarNameDef(idx + i);
+							if (def.txtBoxId != 0 && def.txBody != null) {
+								continue;
+							}
+							ret = SetCellStyle(xlsxBookInfo.xlsxSheetData, rect.X + def.sx, rect.Y + def.sy, -1, -1, cellStyles, s, dbl, val, null);
+							if (!ret) {
+								break;
+							}
+						}
+					}
+					if (!ret) {
+						err = ErrorNo.W_NOTFIND_REPEAT;
+					}
+					varName = "";
+				} else {
+					if (rect.X == -1 || rect.Y == -1 || rect.X > _MAX_COLUMN || rect.Y > _MAX_ROW) {
+						SetError(ErrorNo.E_CELL_POSITION_OUT);
+						return;
+					}
+					if (cellStyles == CellStyles.MergeCells) {
+						ret = xlsxBookInfo.xlsxSheetData.SetMergeCell(rect.X, rect.Y, (rect.Width == -1) ? rect.X : rect.Width, (rect.Height == -1) ? rect.Y : rect.Height, val == 0);
+					} else {
+						ret = SetCellStyle(xlsxBookInfo.xlsxSheetData, rect.X, rect.Y, rect.Width, rect.Height, cellStyles, s, dbl, val, null);
+					}
+					if (!ret) {
+						err = ErrorNo.W_BAD_REGION;
+					}
+				}
+			} while (!string.IsNullOrEmpty(work) && err == 0);
+			SetError(err);
+		}
+
+		/// <summary>
 		/// Write line sub
 		/// </summary>
 		/// <param name="cellStyles">CellStyles</param>

@@ -1029,6 +1029,9 @@ namespace JalvoRia.Xlsx {
         private static void Debug_UnknownChildDisp(string name, string memo) {
         }
 
+        internal static class CellData {
+            internal static class ValueMode { internal const byte EMPTY = 0; } // CT_c.vMode: 0=vValue未使用
+        }
 
 
         /// <summary>

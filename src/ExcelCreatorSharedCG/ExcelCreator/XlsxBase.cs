@@ -15,6 +15,7 @@ namespace JalvoRia.Xlsx
         internal List<XlsxBase> childNodeList = new List<XlsxBase>();
         internal List<XlsxBase> mainNodeList = new List<XlsxBase>();
         internal string nodeName;
+        internal string originalNodeName;
         internal string nodeValue;
         internal XlsxBase customClass;
         internal XlsxBase parent;
@@ -77,7 +78,7 @@ namespace JalvoRia.Xlsx
         ///  [in] xml_base parent:親クラス
         ///  [in] char *name:設定する名前
         /// </see>
-        internal void SetParent(XlsxBase parent, string name)
+        internal void SetParent(XlsxBase parent, string name = null)
         {
             this.parent = parent;
             if (name != null)
@@ -152,7 +153,7 @@ namespace JalvoRia.Xlsx
         ///  [in] xml_bool reLearn:登録済みの属性に入れ替えるか
         ///  [in]  insertPosition:attributeListの指定した位置に挿入する  初期値(-1):AttributeListの最後に追加する
         /// </see>
-        internal bool LearnAttribute(string name, string value, XlsxBaseAttr customAttr, bool reLearn, int insertPosition)
+        internal bool LearnAttribute(string name, string value, XlsxBaseAttr customAttr = null, bool reLearn = false, int insertPosition = -1)
         {
             if (reLearn)
             {
@@ -275,7 +276,7 @@ namespace JalvoRia.Xlsx
             return -1;
         }
 
-        internal bool AppendDefaultNodeList(XmlReader reader, XlsxBase cc, int insertPosition, bool insertNext)
+        internal bool AppendDefaultNodeList(XmlReader reader, XlsxBase cc = null, int insertPosition = -1, bool insertNext = false)
         {
 			XlsxBase add = new XlsxBase(reader, this);
 
@@ -618,7 +619,7 @@ namespace JalvoRia.Xlsx
         {
             if (name != null)
             {
-                this.nodeName = name;
+                this.nodeName = this.originalNodeName = name;
             }
         }
 
@@ -626,7 +627,7 @@ namespace JalvoRia.Xlsx
         {
             if (reader != null && reader.Name != null)
             {
-                this.nodeName = reader.Name;
+                this.nodeName = this.originalNodeName = reader.Name;
             }
         }
 
@@ -640,12 +641,12 @@ namespace JalvoRia.Xlsx
 			return newChild;
         }
 
-        internal override int AddChild(XlsxBase child, int insertPosition, IList<XlsxBase> items)
+        internal override int AddChild(XlsxBase child, int insertPosition = -1, IList<XlsxBase> items = null)
         {
             return base.AddChild(child, insertPosition, (items != null) ? items : this.mainNodeList);
         }
 
-        internal override int SortedAddChild(XlsxBase child, IList<XlsxBase> items)
+        internal override int SortedAddChild(XlsxBase child, IList<XlsxBase> items = null)
         {
             return base.SortedAddChild(child, (items != null) ? items : this.mainNodeList);
         }
@@ -662,7 +663,7 @@ namespace JalvoRia.Xlsx
         ///  [in] int index:削除を開始するノード番号
         ///  [in] int count:削除するノード数
         /// </see>
-        internal bool RemoveChild(int index, int count)
+        internal bool RemoveChild(int index, int count = 1)
         {
 			if (index < 0 || index + count > GetMainChildCount())
 			{
@@ -708,7 +709,7 @@ namespace JalvoRia.Xlsx
         ///  targetが見つからない=item->countが返る
         ///  上記以外=見つかった場所が返る
         /// </return>
-        internal int BinarySearch(XlsxBase child, SearchMode searchMode, IList<XlsxBase> items)
+        internal int BinarySearch(XlsxBase child, SearchMode searchMode, IList<XlsxBase> items = null)
         {
             return base.BinarySearch(child, searchMode, (items != null ? items : this.mainNodeList));
         }

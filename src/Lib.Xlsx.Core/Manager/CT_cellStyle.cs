@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using System.Xml.Serialization;
-using ExcelCreator.Xlsx.Core;
 
 namespace JalvoRia.Xlsx
 {

@@ -1,6 +1,5 @@
 using System.Xml;
 using System.Xml.Serialization;
-using ExcelCreator.Xlsx.Core;
 
 namespace JalvoRia.Xlsx
 {

@@ -1364,6 +1364,71 @@ namespace JalvoRia.ExcelCreator.Xlsx
             x = ix;
             y = iy;
         }
+
+        /// <summary>
+        /// 現在のセル指定の開始位置(変数名は変数の位置に移動量を加えた位置)を取得する
+        /// </summary>
+        /// <param name="bookData">ブックデータ</param>
+        /// <param name="x">列</param>
+        /// <param name="y">行</param>
+        /// <returns>位置が無いときはfalse</returns>
+        internal bool GetCurrentPos(XlsxBookData bookData, ref int x, ref int y)
+        {
+            string nextcell = null;
+            string calledVarNameFuncName = null;
+
+            Rectangle rect = CellToPosition(bookData, cellString, ref nextcell, ref calledVarNameFuncName);
+
+            if (!String.IsNullOrEmpty(calledVarNameFuncName))
+            {
+                int index = -1, range = -1;
+                if (!xlsxBookInfo.xlsxSheetData.GetVarIndexPosition(calledVarNameFuncName, ref index, ref range))
+                {
+                    return false;
+                }
+                XlsxVarNameDef varDef = xlsxBookInfo.xlsxSheetData.GetVarNameDef(index);
+                rect.X += varDef.sx;
+                rect.Y += varDef.sy;
+            }
+
+            x = rect.X;
+            y = rect.Y;
+            return (x != -1 || y != -1);
+        }
+
+        /// <summary>
+        /// 指定セルのデータのタイプを取得する(GetReadBinと同じ値)
+        /// </summary>
+        /// <param name="x">列</param>
+        /// <param name="y">行</param>
+        /// <returns>0:データ無し 1:文字列 2:実数 3:整数・論理値</returns>
+        private int GetDataType(int x, int y)
+        {
+            CT_c c = xlsxBookInfo.xlsxSheetData.worksheet.sheetData.SelectCell(x, y);
+            if (c == null)
+            {
+                return 0;
+            }
+
+            XlsxCellValue val = new XlsxCellValue();
+            c.GetCellValue(ref val);
+            switch (val.valueType)
+            {
+                case XlsxCellValueType.String:
+                case XlsxCellValueType.FormulaS:
+                case XlsxCellValueType.FormulaV:
+                    return 1;
+                case XlsxCellValueType.Double:
+                case XlsxCellValueType.DateString:
+                    return 2;
+                case XlsxCellValueType.Long:
+                case XlsxCellValueType.Int64:
+                case XlsxCellValueType.Boolean:
+                    return 3;
+                default:
+                    return 0;
+            }
+        }
     }
 
 }

@@ -1464,5 +1464,137 @@ namespace JalvoRia.ExcelCreator.Xlsx
             return;
         }
 
+        /// <summary>
+        /// 変数名に付けたカーソル移動量の区切り
+        /// </summary>
+        private const char CellOffsetMark = '\u0001';
+
+        /// <summary>
+        /// セル名をカーソル移動量(cx, cy)だけ移動したセル名にする
+        /// 変数名は移動量を付けて保持し、CellToPositionで変数位置からの移動量として返す
+        /// </summary>
+        /// <param name="cell">セル名("A3"、"B2:D4"、変数名、","区切りの並び)</param>
+        /// <param name="cx">カレントの移動場所Ｘ</param>
+        /// <param name="cy">カレントの移動場所Ｙ</param>
+        /// <returns>移動後のセル名</returns>
+        private string SetCell(string cell, int cx, int cy)
+        {
+            if (cx == 0 && cy == 0)
+            {
+                return cell;
+            }
+
+            string[] items = cell.Split(',');
+            for (int i = 0; i < items.Length; i++)
+            {
+                string item = items[i].Trim();
+                if (xlsxBookInfo.xlsxBookData.IsKeyword(item))
+                {
+                    items[i] = item + CellOffsetMark + cx + CellOffsetMark + cy;
+                    continue;
+                }
+
+                int sx = 0, sy = 0, ex = 0, ey = 0, sFlg = 0, eFlg = 0;
+                if (XlsxShared.A1toXYW(item, ref sx, ref sy, ref ex, ref ey, ref sFlg, ref eFlg))
+                {
+                    string moved = XlsxShared.SetRefAddress(sx + cx, sy + cy, ex + cx, ey + cy);
+                    if (moved != null)
+                    {
+                        items[i] = moved;
+                    }
+                }
+            }
+
+            return string.Join(",", items);
+        }
+
+        /// <summary>
+        /// 現在のセル指定を座標に変換する
+        /// Posで指定されているときはその範囲、Cellで指定されているときは","区切りの先頭を変換し、残りをnextCellへ返す
+        /// 変数名のときはvarNameに名前を返し、X,Yは変数位置からの移動量
+        /// </summary>
+        /// <param name="bookData">ブックデータ</param>
+        /// <param name="cell">セル名</param>
+        /// <param name="nextCell">次に変換するセル名(無いときはnull)</param>
+        /// <param name="varName">変数名</param>
+        /// <returns>X=開始列, Y=開始行, Width=終了列, Height=終了行(範囲でないときは-1)</returns>
+        private Rectangle CellToPosition(XlsxBookData bookData, string cell, ref string nextCell, ref string varName)
+        {
+            nextCell = null;
+            if (cellMode == CellMode.Pos)
+            {
+                return cellRectangle;
+            }
+
+            Rectangle rect = new Rectangle(-1, -1, -1, -1);
+            if (string.IsNullOrEmpty(cell))
+            {
+                return rect;
+            }
+
+            string item = cell;
+            int comma = cell.IndexOf(',');
+            if (comma >= 0)
+            {
+                item = cell.Substring(0, comma);
+                nextCell = cell.Substring(comma + 1);
+            }
+            string[] parts = item.Trim().Split(CellOffsetMark);
+            item = parts[0];
+
+            if (bookData != null && bookData.IsKeyword(item))
+            {
+                varName = item;
+                rect.X = (parts.Length == 3) ? int.Parse(parts[1]) : 0;
+                rect.Y = (parts.Length == 3) ? int.Parse(parts[2]) : 0;
+                return rect;
+            }
+
+            int sx = 0, sy = 0, ex = 0, ey = 0, sFlg = 0, eFlg = 0;
+            if (!XlsxShared.A1toXYW(item, ref sx, ref sy, ref ex, ref ey, ref sFlg, ref eFlg))
+            {
+                return rect;
+            }
+            rect.X = sx;
+            rect.Y = sy;
+            if (item.IndexOf(':') >= 0)
+            {
+                rect.Width = ex;
+                rect.Height = ey;
+            }
+            return rect;
+        }
+
+        /// <summary>
+        /// 現在のセル指定の範囲(変数名は最初の変数の位置)を取得する
+        /// </summary>
+        /// <returns>X=開始列, Y=開始行, Width=終了列, Height=終了行</returns>
+        private Rectangle GetCellScope()
+        {
+            string nextCell = null;
+            string varName = null;
+            Rectangle rect = CellToPosition(xlsxBookInfo.xlsxBookData, cellString, ref nextCell, ref varName);
+
+            if (!string.IsNullOrEmpty(varName))
+            {
+                int index = -1, count = -1;
+                if (!xlsxBookInfo.xlsxSheetData.GetVarIndexPosition(varName, ref index, ref count))
+                {
+                    return new Rectangle(-1, -1, -1, -1);
+                }
+                XlsxVarNameDef def = xlsxBookInfo.xlsxSheetData.GetVarNameDef(index);
+                rect.X += def.sx;
+                rect.Y += def.sy;
+            }
+            if (rect.Width == -1)
+            {
+                rect.Width = rect.X;
+            }
+            if (rect.Height == -1)
+            {
+                rect.Height = rect.Y;
+            }
+            return rect;
+        }
     }
 }

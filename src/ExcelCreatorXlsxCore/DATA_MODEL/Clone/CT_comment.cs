@@ -1,5 +1,5 @@
 using System.Xml;
-using XlsxShared;
+using static JalvoRia.Xlsx.XlsxShared;
 #pragma warning disable 1587
 
 namespace JalvoRia.Xlsx
@@ -76,7 +76,7 @@ namespace JalvoRia.Xlsx
         {
             rx = ry = -1;
             int sheetNo = 0;
-            if (!XlsxShared.XlsxShared.A1toXY(reference.value, ref rx, ref ry, ref sheetNo))
+            if (!XlsxShared.A1toXY(reference.value, ref rx, ref ry, ref sheetNo))
                 rx = -1;
         }
 
@@ -88,7 +88,7 @@ namespace JalvoRia.Xlsx
             if (!XlsxBaseAttr.IsValid(reference)) return 0;
             int x = -1; int y = -1; int x2 = -1; int y2 = -1;
             int sheetNo = 0;
-            if (!XlsxShared.XlsxShared.A1toXY(reference.value, ref x, ref y, ref sheetNo))
+            if (!XlsxShared.A1toXY(reference.value, ref x, ref y, ref sheetNo))
                 return 0;
             x2 = x; y2 = y;
             int resultType = FormulaCtrl.ChangeAddressXYW(baseX, baseY, deleteXCount, deleteYCount, moveXCount, moveYCount,

@@ -1,10 +1,7 @@
-using ExcelCreator;
-using ExcelCreator.CollectionGlobal;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
-using XlsxShared;
 
 namespace JalvoRia.Xlsx
 {

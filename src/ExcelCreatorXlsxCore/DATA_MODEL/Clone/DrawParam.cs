@@ -1,5 +1,3 @@
-using ExcelCreator;
-using XlsxShared;
 
 namespace JalvoRia.Xlsx
 {

@@ -22,6 +22,12 @@ namespace JalvoRia.Xlsx
 
 		private const int ZIP_IO_BUFFER_SIZE = 16384;
 
+		static XlsxZip()
+		{
+			// LoadXmlx が使う "shift_jis" を使えるようにする
+			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+		}
+
 		#region IDisposable
 
 		protected override void Dispose(bool disposing)
