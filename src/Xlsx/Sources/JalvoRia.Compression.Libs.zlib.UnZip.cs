@@ -65,8 +65,8 @@ namespace JalvoRia.Compression.Libs.zlib
 		{
 			if (current >= archive.Entries.Count) return UNZ_PARAMERROR;
 			ZipArchiveEntry entry = archive.Entries[current];
-			// ZipArchiveEntry does not give the method: deflate never stores data without growing it
-			// (every block has a header), so a file whose compressed size equals its size is stored.
+			// ZipArchiveEntry does not give the method. Every stored file has its compressed size equal to its size;
+			// a deflated file of that size gained nothing from deflate, and is as small written back stored.
 			pfile_info.compression_method = entry.CompressedLength == entry.Length ? 0u : 8u;
 			pfile_info.uncompressed_size = (uint)entry.Length;
 			szFileName = entry.FullName.Length < fileNameBufferSize ? entry.FullName : entry.FullName.Substring(0, (int)fileNameBufferSize);

@@ -39,7 +39,7 @@ internal class CT_Relationships : XlsxBase
 		{
 			return true;
 		}
-		do
+		while (reader.Read())
 		{
 			if (reader.NodeType == XmlNodeType.EndElement)
 			{
@@ -58,7 +58,7 @@ internal class CT_Relationships : XlsxBase
 					}
 					break;
 			}
-		} while (reader.Read());
+		}
 		return true;
 	}
 	internal bool	SetElementData(XmlsEntry entry, XlsxXml xml, string namespaceURI)

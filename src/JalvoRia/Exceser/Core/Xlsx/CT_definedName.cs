@@ -113,7 +113,7 @@ namespace JalvoRia.Xlsx
 			{
 				return true;
 			}
-			do
+			while (reader.Read())
 			{
 				if (reader.NodeType == XmlNodeType.EndElement)
 				{
@@ -126,7 +126,7 @@ namespace JalvoRia.Xlsx
 						nodeValue = reader.Value;
 						break;
 				}
-			} while (reader.Read());
+			}
 			if (XlsxBaseAttr.IsValid(localSheetId))
 			{
 				Int32.TryParse(localSheetId.value, out internalLocalSheetId);

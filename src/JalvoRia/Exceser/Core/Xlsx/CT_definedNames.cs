@@ -53,7 +53,7 @@ namespace JalvoRia.Xlsx
 			{
 				return true;
 			}
-			do
+			while (reader.Read())
 			{
 				if (reader.NodeType == XmlNodeType.EndElement)
 				{
@@ -72,7 +72,7 @@ namespace JalvoRia.Xlsx
 						}
 						break;
 				}
-			} while (reader.Read());
+			}
 			return true;
 		}
 		internal override bool	SetElementData(XlsxXml xml, string namespaceURI)

@@ -24,7 +24,7 @@ namespace JalvoRia.Xlsx
 			{
 				return true;
 			}
-			do
+			while (reader.Read())
 			{
 				if (reader.NodeType == XmlNodeType.EndElement)
 				{
@@ -43,7 +43,7 @@ namespace JalvoRia.Xlsx
 						}
 						break;
 				}
-			} while (reader.Read());
+			}
 			maxSheetId = 0;
 			foreach (CT_sheet	child in mainNodeList)
 			{
