@@ -52,7 +52,7 @@ class Program
             {
                 Console.WriteLine(book.Cell("A" + row).Str + "\t" + book.Cell("B" + row).Str);
             }
-            Console.WriteLine("Formula in B4: " + book.Cell("B4").Func);
+            Console.WriteLine("Formula in B4: " + book.Cell("B4").Formula);
             book.CloseBook(false);
         }
         return 0;
