@@ -2,13 +2,14 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
+using System.Xml;
 using JalvoRia.Xlsx;
 using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
 {
     /// <summary>
-    /// The xlsx container: XlsxZip over Zip/UnZip
+    /// The xlsx container: XlsxZip over Zip/UnZip, and the parts of a new book (XlsxInitial)
     /// </summary>
     public class ContainerTests : IDisposable
     {
@@ -78,6 +79,36 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
             using (XlsxZip zip = new XlsxZip())
             {
                 Assert.False(zip.LoadXmlx(path, null));
+            }
+        }
+
+        [Fact]
+        public void NewStrictBookHasOnlyStrictNamespaces()
+        {
+            string path = Path.Combine(dir, "strict.xlsx");
+            using (XlsxCore x = new XlsxCore(Books.Key))
+            {
+                Assert.Equal(0, x.CreateBook(path, 1, xlsxVersion.ExcelCreator2016Strict));
+                x.Cell("A1").Str = "strict";
+                x.CloseBook(true);
+                Assert.Equal(ErrorNo.NONE, x.ErrorNo);
+            }
+
+            using (ZipArchive archive = ZipFile.OpenRead(path))
+            {
+                foreach (ZipArchiveEntry entry in archive.Entries)
+                {
+                    XmlDocument part = new XmlDocument();
+                    using (Stream s = entry.Open()) part.Load(s);
+                    // Strict names the main, relationship and drawing namespaces under purl.oclc.org/ooxml
+                    Assert.DoesNotContain("schemas.openxmlformats.org/spreadsheetml", part.OuterXml);
+                    Assert.DoesNotContain("schemas.openxmlformats.org/officeDocument", part.OuterXml);
+                    Assert.DoesNotContain("schemas.openxmlformats.org/drawingml", part.OuterXml);
+                    if (entry.FullName == "xl/workbook.xml")
+                    {
+                        Assert.Equal("strict", part.DocumentElement.GetAttribute("conformance"));
+                    }
+                }
             }
         }
     }

@@ -1,3 +1,6 @@
+using System.IO;
+using System.IO.Compression;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Xml;
 using JalvoRia.Xlsx;
@@ -5,10 +8,15 @@ using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
 {
-    // FormulaCtrl's reference rules (and the chart / theme parts that use them), on a book of three sheets:
-    // Sheet1 (sheetId 1), Sheet2 (2), 'My sheet' (3). Coordinates are 0-based: row 2 is y = 1.
+    // Formulas and charts follow row/column/sheet edits: through XlsxCore on a book, then FormulaCtrl's rules directly
+    // on a book model of three sheets: Sheet1 (sheetId 1), Sheet2 (2), 'My sheet' (3). Coordinates are 0-based: row 2 is y = 1.
     public class FormulaCtrlTests
     {
+        private static string DataFile(string name, [CallerFilePath] string source = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(source), "Data", name);
+        }
+
         private readonly XlsxBookData book = new XlsxBookData();
         private readonly XlsxSheetData sheet1;
 
@@ -29,6 +37,35 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
             book.sheetDataList.Add(sheet);
             book.SortedAddChild(sheet, book.searchTable);
             return sheet;
+        }
+
+        // Data/formulas_chart.xlsx, written once with Python's zipfile from hand-made parts: Sheet1!C5 = SUM(A1:A3)+Sheet2!B2,
+        // Sheet1!D6 = B1 (both in calcChain), and a bar chart on Sheet1 plotting Sheet2!$B$1:$B$2.
+        [Fact]
+        public void Book_RowInsertColumnDeleteSheetRename_FormulasAndChartKeepTheirCells()
+        {
+            string path = Books.NewPath();
+            using (XlsxCore x = new XlsxCore(Books.Key))
+            {
+                Assert.Equal(0, x.OpenBook(path, DataFile("formulas_chart.xlsx")));
+                x.SheetNo = 0;
+                x.RowInsert(0, 1);
+                x.ColumnDelete(1, 1);
+                x.SheetNo = 1;
+                x.SheetName = "My data";
+                x.CloseBook(true);
+                Assert.Equal(ErrorNo.NONE, x.ErrorNo);
+
+                Assert.Equal(0, x.ReadBook(path));
+                Assert.Equal("SUM(A2:A4)+'My data'!B2", x.Cell("B6").Formula);
+                Assert.Equal("#REF!", x.Cell("C7").Formula);
+                x.CloseBook(false);
+            }
+            using (ZipArchive zip = ZipFile.OpenRead(path))
+            using (StreamReader chart = new StreamReader(zip.GetEntry("xl/charts/chart1.xml").Open()))
+            {
+                Assert.Contains("<c:f>'My data'!$B$1:$B$2</c:f>", chart.ReadToEnd());
+            }
         }
 
         // Change a Sheet1 cell formula as a row/column insert or delete on sheet targetSheetId would.
@@ -73,19 +110,6 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void SheetRename_RewritesQualifiedReferencesToTheNewName()
-        {
-            FormulaCtrl ctrl = new FormulaCtrl();
-            ctrl.AnalysString("SUM('My sheet'!A1:B3)+A1", sheet1, null);
-            Assert.True(ctrl.ChangeSheetName(3));
-            Assert.True(ctrl.isModify);
-            book.sheetDataList[2].name = "Data";
-            string formula = null;
-            ctrl.FlashString(ref formula);
-            Assert.Equal("SUM(Data!A1:B3)+A1", formula);
-        }
-
-        [Fact]
         public void DefinedNameAreas_GetAppendDelete()
         {
             FormulaCtrl ctrl = new FormulaCtrl();
@@ -122,30 +146,27 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void Chart_SheetRenameAndRowInsert_RewriteCf()
+        public void Chart_RowInsert_RewritesCfInTheEntryData()
         {
             XmlsEntry entry = new XmlsEntry();
             entry.fileData = Encoding.UTF8.GetBytes("<c:chartSpace xmlns:c=\"http://schemas.openxmlformats.org/drawingml/2006/chart\">"
                 + "<c:f>Sheet2!$B$2:$B$5</c:f><c:f>'My sheet'!$A$1</c:f></c:chartSpace>");
             entry.fileDataSize = (uint)entry.fileData.Length;
-            Assert.True(new DirectChangeChart().ChangeSheetName(entry, book, "Data", "'My sheet'"));
-            book.sheetDataList[2].name = "Data";
             Assert.True(new DirectChangeChart().ChangeCtrlAddress(entry, book, 2, 0, 0, 0, 0, 0, 1, true));
-            string xml = Encoding.UTF8.GetString(entry.fileData, 0, (int)entry.fileDataSize);
-            Assert.Contains("<c:f>Sheet2!$B$3:$B$6</c:f><c:f>Data!$A$1</c:f>", xml);
+            Assert.Contains("<c:f>Sheet2!$B$3:$B$6</c:f><c:f>'My sheet'!$A$1</c:f>", Encoding.UTF8.GetString(entry.fileData));
         }
 
         [Fact]
         public void ImportTheme_ReadsColourScheme()
         {
             book.themeSchemeColorVal = new int[ST_SchemeColorVal.GetCount()];
-            XmlReader reader = XmlReader.Create(new System.IO.StringReader("<a:theme xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\">"
+            XmlReader reader = XmlReader.Create(new StringReader("<a:theme xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\">"
                 + "<a:themeElements><a:clrScheme name=\"x\"><a:dk1><a:sysClr val=\"windowText\" lastClr=\"000000\"/></a:dk1>"
-                + "<a:lt2><a:srgbClr val=\"EEECE1\"/></a:lt2><a:accent1><a:srgbClr val=\"4472C4\"/></a:accent1></a:clrScheme></a:themeElements></a:theme>"));
+                + "<a:lt2><a:srgbClr val=\"E7E6E6\"/></a:lt2><a:accent1><a:srgbClr val=\"4472C4\"/></a:accent1></a:clrScheme></a:themeElements></a:theme>"));
             reader.MoveToContent();
             new DirectImportTheme().ImportTheme(reader, book);
             Assert.Equal(0x4472C4, book.GetThemeSchemeColor("accent1"));
-            Assert.Equal(0xEEECE1, book.GetThemeSchemeColor("bg2"));
+            Assert.Equal(0xE7E6E6, book.GetThemeSchemeColor("bg2"));
         }
     }
 }

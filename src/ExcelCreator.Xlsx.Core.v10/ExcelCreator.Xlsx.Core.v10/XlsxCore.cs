@@ -194,7 +194,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
  
       XlsxCellValue xlsxCellValue = new XlsxCellValue();
       xlsxCellValue.valueType = XlsxCellValueType.FormulaS;
-      xlsxCellValue.s = function;
+      xlsxCellValue.s = (function[0] == '=') ? function.Substring(1) : function;
  
       if (answer != null) {
         TypeCode tc = Type.GetTypeCode(answer.GetType());

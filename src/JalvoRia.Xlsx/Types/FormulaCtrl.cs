@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Text;
 
@@ -449,7 +448,7 @@ namespace JalvoRia.Xlsx
                     e = (e > last) ? e - deleteCount : basePos - 1;
                 }
             }
-            if (moveCount != 0)
+            else if (moveCount != 0)    // 削除と同時に渡る moveCount (= -deleteCount) は詰めた分なので重ねない
             {
                 if (sMove && s >= basePos)
                 {

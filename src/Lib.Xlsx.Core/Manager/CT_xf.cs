@@ -224,7 +224,7 @@ namespace JalvoRia.Xlsx
                 int.TryParse(this.quotePrefix.value, out xfKey.quotePrefix);
             }
 			if (XlsxBaseAttr.IsValid(this.applyAlignment)
-				&& int.Parse(this.applyAlignment.value) == 1)
+				&& (this.applyAlignment.value == "1" || this.applyAlignment.value == "true"))
 			{
 				xfKey.ApplyFlags |= XFKey.DEF_XF_applyAlignment;
 			}
@@ -253,7 +253,7 @@ namespace JalvoRia.Xlsx
 				if (v == 1) xfKey.ApplyFlags |= XFKey.DEF_XF_applyNumberFormat;
 			}
 			if (XlsxBaseAttr.IsValid(this.applyProtection)
-				&& int.Parse(this.applyProtection.value) == 1)
+				&& (this.applyProtection.value == "1" || this.applyProtection.value == "true"))
 			{
 				xfKey.ApplyFlags |= XFKey.DEF_XF_applyProtection;
 			}

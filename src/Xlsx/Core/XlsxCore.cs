@@ -772,6 +772,11 @@ namespace JalvoRia.ExcelCreator.Xlsx
                 {
                     return s;
                 }
+                if (c.f != null && c.f.formulaCtrl.isModify)
+                {
+                    c.f.FlashString();      // 行列の挿入・削除で変更した参照を文字列に戻す
+                    c.f.LoadCtrlString();
+                }
 
                 XlsxCellValue val = new XlsxCellValue();
                 c.GetCellValue(ref val);
