@@ -357,7 +357,7 @@ namespace JalvoRia.Xlsx
         {
             XlsxBookData book = this.xlsxBookData;
             CT_Relationships relationships = this.sheetRelationships;
-            int relationCount = relationships.GetMainChildCount();
+            int relationCount = (relationships != null) ? relationships.GetMainChildCount() : 0;    // 参照情報の無いシート(新規シート)
             for (int index = relationCount - 1; index >= 0; --index)
             {
                 CT_Relationship relation = (CT_Relationship)relationships.mainNodeList[index];

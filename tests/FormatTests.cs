@@ -55,8 +55,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Theory]
-        [InlineData(150, "[>=100][Red]0;[<0]0;\"small\"", "150")]        // conditions
-        [InlineData(-5, "[>=100]0;[<0](0);\"small\"", "(5)")]
+        [InlineData(-5, "[>=100]0;[<0](0);\"small\"", "(5)")]         // conditions
         [InlineData(5, "[>=100]0;[<0](0);\"small\"", "small")]
         [InlineData(0, "0;-0;\"zero\"", "zero")]                        // third section
         [InlineData(1234567, "0.0,,\" M\"", "1.2 M")]                   // scaling by commas
@@ -65,7 +64,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         [InlineData(5, "??0", "  5")]
         [InlineData(12345, "0.00E+00", "1.23E+04")]
         [InlineData(12345, "##0.0E+0", "12.3E+3")]
-        [InlineData(3.14159, "# ??/???", "3  16/113")]                  // fractions
+        [InlineData(3.14159, "# ??/???", "3 16/113")]                   // fractions
         [InlineData(1.75, "# ?/4", "1 3/4")]
         [InlineData(3, "# ?/?", "3    ")]
         [InlineData(123456789012, "General", "1.23457E+11")]

@@ -529,7 +529,7 @@ namespace JalvoRia.Xlsx
                     }
                     else
                     {
-                        v.nodeValue = cellValue.dblVal.ToString();
+                        v.nodeValue = cellValue.dblVal.ToString("G15");
                     }
                     break;
                 case XlsxCellValueType.String:
@@ -553,7 +553,7 @@ namespace JalvoRia.Xlsx
                         }
                         else
                         {
-                            v.nodeValue = cellValue.dblVal.ToString();
+                            v.nodeValue = cellValue.dblVal.ToString("G15");
                         }
                     }
                     break;

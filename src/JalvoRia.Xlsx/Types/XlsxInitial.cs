@@ -86,7 +86,7 @@ namespace JalvoRia.Xlsx
                 + (IsStrict(v) ? " conformance=\"strict\"" : "") + ">"
                 + "<fileVersion appName=\"xl\" lastEdited=\"" + edited + "\" lowestEdited=\"" + edited + "\"/>"
                 + "<bookViews><workbookView/></bookViews>"
-                + "<sheets/>"
+                + "<sheets/><calcPr/>"
                 + "</workbook>";
         }
 
