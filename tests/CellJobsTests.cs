@@ -221,7 +221,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal(15, x.GetRowHeight(5));
                 int[] widths = new int[5];
                 x.GetColWidthEx(ref widths, 5);
-                Assert.Equal(new[] { widths[0], (int)(20.625 * 256), (int)(6.125 * 256), (int)(6.125 * 256), widths[0] }, widths);
+                Assert.Equal(new[] { 9 * 256, (int)(20.625 * 256), (int)(6.125 * 256), (int)(6.125 * 256), 9 * 256 }, widths);
                 int[] heights = new int[5];
                 x.GetRowHeightEx(heights, 5);
                 Assert.Equal(new[] { 1500, 3000, 1275, 1275, 1500 }, heights);

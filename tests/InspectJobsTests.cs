@@ -24,13 +24,17 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Replace(zip, "xl/styles.xml", "<dxfs count=\"0\" />",
                     "<dxfs count=\"1\"><dxf><font><b/><color rgb=\"FFFF0000\"/></font></dxf></dxfs>");
                 Replace(zip, "xl/styles.xml", "</styleSheet>", palette + "</styleSheet>");
+                Replace(zip, "xl/workbook.xml", "</sheets>",
+                    "</sheets><definedNames><definedName name=\"Items\">Sheet2!$A$1:$A$2</definedName></definedNames>");
                 Replace(zip, "xl/worksheets/sheet1.xml", "</mergeCells>", "</mergeCells>"
                     + "<conditionalFormatting sqref=\"A1:A5 C1\"><cfRule type=\"cellIs\" dxfId=\"0\" priority=\"1\" operator=\"greaterThan\"><formula>10</formula></cfRule></conditionalFormatting>"
-                    + "<dataValidations count=\"2\">"
+                    + "<dataValidations count=\"4\">"
                     + "<dataValidation type=\"list\" allowBlank=\"1\" showErrorMessage=\"1\" sqref=\"D1\"><formula1>\"a,b,c\"</formula1></dataValidation>"
                     + "<dataValidation type=\"whole\" operator=\"greaterThan\" promptTitle=\"t\" prompt=\"p\" sqref=\"D2:D4\"><formula1>1</formula1><formula2>9</formula2></dataValidation>"
+                    + "<dataValidation type=\"list\" sqref=\"D5\"><formula1>$F$1:$F$2</formula1></dataValidation>"
+                    + "<dataValidation type=\"list\" sqref=\"D6\"><formula1>Items</formula1></dataValidation>"
                     + "</dataValidations>"
-                    + "<hyperlinks><hyperlink ref=\"E1\" r:id=\"rId1\"/></hyperlinks>");
+                    + "<hyperlinks><hyperlink ref=\"E1\" r:id=\"rId1\"/><hyperlink ref=\"E2\" location=\"Sheet2!A1\"/></hyperlinks>");
                 ZipArchiveEntry rels = zip.CreateEntry("xl/worksheets/_rels/sheet1.xml.rels");
                 using (StreamWriter w = new StreamWriter(rels.Open()))
                 {
@@ -63,13 +67,20 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
             int xfno;
             using (XlsxCore x = new XlsxCore(Books.Key))
             {
-                Assert.Equal(0, x.CreateBook(path, 1, xlsxVersion.ExcelOffice2016Transitional));
+                Assert.Equal(0, x.CreateBook(path, 2, xlsxVersion.ExcelOffice2016Transitional));
+                x.SheetNo = 1;
+                x.Cell("A1").Str = "u";
+                x.Cell("A2").Str = "v";
+                x.SheetNo = 0;
                 x.Cell("A1").Str = "x";
                 x.FontName = "Arial";
                 x.FontPoint = 14;
                 x.FontStyle = FontStyle.Bold | FontStyle.Italic;
                 x.FontULine = FontULine.Single;
                 x.FontColor = Color.FromArgb(0x12, 0x34, 0x56);
+                x.BackColor = Color.FromArgb(0x65, 0x43, 0x21);
+                x.Cell("F1").Str = "p";
+                x.Cell("F2").Long = 7;
                 x.Cell("B2:C3").MergeCells = true;
                 x.Cell("B2").Box(BorderStyle.Thin, BoxType.BOX_FRAME, xlColor.Red);
                 xfno = x.Cell("B2").AttrNo;
@@ -96,14 +107,17 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal(0x563412, fontColor);
                 Assert.Equal(3, fontStyle);
                 Assert.Equal(1, fontULine);
-                x.GetAttr(xfno, ref attr);
-                Assert.Equal(new short[] { 1, 1, 0 }, new[] { attr.dgLeft, attr.dgTop, attr.dgRight });
-                Assert.Equal(0x563412, attr.icvTop);
+                Assert.Equal(1, attr.fls);
+                Assert.Equal(0x214365, attr.icvBack);
 
                 Color[] palette = x.GetColorPalette();
                 Assert.Equal(64, palette.Length);
                 Assert.Equal(Color.FromArgb(0x12, 0x34, 0x56).ToArgb(), palette[2].ToArgb());
                 Assert.Equal(0x563412u, x.GetPalette(2));
+                // 罫線の色 indexed="2" はブックのパレットで引く
+                x.GetAttr(xfno, ref attr);
+                Assert.Equal(new short[] { 1, 1, 1, 1 }, new[] { attr.dgLeft, attr.dgTop, attr.dgRight, attr.dgBottom });
+                Assert.Equal(0x563412, attr.icvTop);
                 Assert.True(x.IsIndex((int)xlColor.Red | 0x70000000));
                 Assert.Equal(2u, x.GetColorPal((int)xlColor.Red | 0x70000000));
 
@@ -118,7 +132,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal(new[] { "10" }, rule.formula);
                 Assert.Equal(1, rule.dxf.b);
 
-                Assert.Equal(2, x.GetDataValidationCount());
+                Assert.Equal(4, x.GetDataValidationCount());
                 DataValidation list = x.GetDataValidation(0);
                 Assert.Equal(DataValidationType.List, list.type);
                 Assert.Equal(new[] { "a", "b", "c" }, list.data);
@@ -127,11 +141,43 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal(DataValidationOperator.GreaterThan, whole._operator);
                 Assert.Equal(new[] { 1.0, 9.0 }, new[] { whole.min, whole.max });
                 Assert.Equal("p", whole.prompt);
+                Assert.Equal(new[] { "p", "7" }, x.GetDataValidation(2).data);
+                Assert.Equal(new[] { "u", "v" }, x.GetDataValidation(3).data);
 
-                Assert.Equal(1, x.GetHyperlinkCount());
+                Assert.Equal(2, x.GetHyperlinkCount());
                 Hyperlink link = x.GetHyperlink(0);
                 Assert.Equal("E1", link.cellPosition.CellString);
                 Assert.Equal("https://example.com/", link.hyperlink);
+                Assert.Null(x.GetHyperlink(1));     // ブック内へのリンク (r:id なし) は返さない
+                Assert.Equal(ErrorNo.NONE, x.ErrorNo);
+                x.CloseBook(false);
+            }
+        }
+
+        [Fact]
+        public void InspectErrorsEndInErrorNo()
+        {
+            using (XlsxCore x = new XlsxCore(Books.Key))
+            {
+                Assert.Equal(0, x.GetHyperlinkCount());
+                Assert.Equal(ErrorNo.NOT_EXISTS_BOOK, x.ErrorNo);
+
+                x.CreateBook(Books.NewPath(), 1, xlsxVersion.ExcelOffice2016Transitional);
+                Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { x.GetDataValidationCount(), x.GetConditionalFormattingCount(), x.GetHyperlinkCount(), x.GetMergeCellCount() });
+                Assert.Null(x.GetColorPalette());
+                Assert.Null(x.GetMergeCellScope());
+                Assert.Null(x.GetDataValidation(0));
+                Assert.Null(x.GetConditionalFormatting(-1));
+                Assert.Null(x.GetHyperlink(5));
+                CellAttrInfo attr = new CellAttrInfo { ifnt = 7 };
+                x.GetAttr(999, ref attr);
+                Assert.Equal(7, attr.ifnt);
+                string fontName = "none";
+                double fontPoint = 0;
+                int fontColor = 0, fontStyle = 0, fontULine = 0;
+                x.GetFont(999, ref fontName, ref fontPoint, ref fontColor, ref fontStyle, ref fontULine);
+                Assert.Equal("none", fontName);
+                Assert.Equal(new uint[] { 0, 0xFFFFFF }, new[] { x.GetPalette(99), x.GetPalette(65) });
                 Assert.Equal(ErrorNo.NONE, x.ErrorNo);
                 x.CloseBook(false);
             }

@@ -180,6 +180,10 @@ namespace JalvoRia.ExcelCreator.Xlsx
 			{
 				File.Delete(bookInfo.embedName);
 			}
+			if (bookInfo.outStream != null)//ストリーム出力の一時ファイル
+			{
+				File.Delete(bookInfo.fileName);
+			}
 
 			SetError(err);
 

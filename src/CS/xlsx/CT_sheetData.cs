@@ -171,7 +171,7 @@ namespace JalvoRia.Xlsx
 			CT_worksheet worksheet = (CT_worksheet)parent;
 			if(!copyrow)
 			{
-				if(worksheet.xlsxSheetData.worksheet.sheetFormatPr.customHeight != null &&
+				if(worksheet.xlsxSheetData.worksheet.sheetFormatPr != null && worksheet.xlsxSheetData.worksheet.sheetFormatPr.customHeight != null &&
 					worksheet.xlsxSheetData.worksheet.sheetFormatPr.customHeight.value == "1")
 				{
 					// Apply the default row height when sheetFormatPr->customHeight is 1

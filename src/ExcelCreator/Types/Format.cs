@@ -43,7 +43,7 @@ namespace JalvoRia.ExcelCreator
         /// <param name="value">the number</param>
         /// <param name="format">format code</param>
         /// <param name="formatNo">numFmtId; a built-in number is read from CT_numFmt</param>
-        /// <param name="color">RGB of the section's [Red] / [ColorN]; -1 when it names none</param>
+        /// <param name="color">COLORREF (Tools.RGB, as GetFont gives) of the section's [Red] / [ColorN] (default palette index N + 7); -1 when it names none</param>
         /// <param name="isDateTime">true when the number was shown as a date or time</param>
         /// <param name="formatMode">true: format wins over formatNo; false: the built-in format of formatNo wins</param>
         /// <returns>the shown text after one lead character ("\x0001" number, "\x02" text) that the caller strips</returns>
