@@ -19,7 +19,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
             string path = Books.NewPath();
             string png = Books.NewPath(".png");
             File.WriteAllBytes(png, Png);
-            DrawValue dv = new DrawValue { lineColor = 0xFF0000, fillColor = 0x00FF00, lineStyle = 1, fontPoint = 1100, textAlign = 1 };
+            DrawValue dv = new DrawValue { lineColor = 0xFF0000, fillColor = 0x123456, lineStyle = 1, fontPoint = 1100, textAlign = 1 };
             using (XlsxCore x = new XlsxCore(Books.Key))
             {
                 Assert.Equal(0, x.CreateBook(path, 1, xlsxVersion.ExcelOffice2016Transitional));
@@ -57,7 +57,8 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal(new[] { 1, 1 }, new[] { sp.sx, sp.sy });
                 x.GetShapeData(2, ref sd, ref sp);
                 Assert.Equal(5, sd.shapeType);
-                Assert.Equal(0x00FF00, sd.fillColor);
+                Assert.Equal(0x563412, sd.fillColor);    // 0xRRGGBB で書き、COLORREF で読む
+                Assert.False(sd.isTextBox);
                 x.GetShapeData(3, ref sd, ref sp);
                 Assert.True(sd.isTextBox);
                 Assert.Equal(ErrorNo.NONE, x.ErrorNo);

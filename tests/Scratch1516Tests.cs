@@ -63,5 +63,44 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 File.WriteAllBytes(s3, ms.ToArray());
             }
         }
+
+        [Fact]
+        public void AttrProbe()
+        {
+            string path = "/tmp/j1516/attr.xlsx";
+            using (XlsxCore x = new XlsxCore(Books.Key))
+            {
+                x.CreateBook(path, 1, xlsxVersion.ExcelOffice2016Transitional);
+                x.Cell("A1").Str = "a";
+                x.HorizontalAlignment = HorizontalAlignment.Center;
+                x.VerticalAlignment = VerticalAlignment.Top;
+                x.WrapText = true;
+                x.Orientation = Orientation.EXCEL_ORI_VERTICAL;
+                x.Locked = false;
+                x.FontStyle = FontStyle.Strike | FontStyle.Superscript;
+                x.FontULine = FontULine.Double;
+                x.Cell("A2").Str = "b";
+                x.Pattern = Pattern.MediumGray;
+                x.ForeColor = System.Drawing.Color.FromArgb(0x11, 0x22, 0x33);
+                x.BackColor = System.Drawing.Color.FromArgb(0x44, 0x55, 0x66);
+                x.Cell("A3").Str = "c";
+                x.BackColor2 = xlColor.Red;
+                x.CloseBook(true);
+                o.WriteLine("save " + x.ErrorNo);
+                x.ReadBook(path);
+                foreach (string c in new[] { "A1", "A2", "A3", "B9" })
+                {
+                    CellAttrInfo a = new CellAttrInfo();
+                    int no = x.Cell(c).AttrNo;
+                    x.GetAttr(no, ref a);
+                    o.WriteLine($"{c} xf={no} alc={a.alc} alcV={a.alcV} wrap={a.fWrap} alcO={a.alcO} trot={a.trot} locked={a.fLocked} hidden={a.fHidden} fls={a.fls} fore={a.icvFore:X} back={a.icvBack:X} ifnt={a.ifnt} err={x.ErrorNo}");
+                    string fn = null; double fp = 0; int fc = 0, fs = 0, fu = 0;
+                    x.GetFont(a.ifnt, ref fn, ref fp, ref fc, ref fs, ref fu);
+                    o.WriteLine($"   font {fn} {fp} {fc:X} {fs} {fu}");
+                }
+                o.WriteLine("back A3 " + x.Cell("A3").BackColor + " " + x.Cell("A3").BackColor2 + " locked A1 " + x.Cell("A1").Locked);
+                x.CloseBook(false);
+            }
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
@@ -57,11 +56,19 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         [Fact]
         public void J10_ManageSheets()
         {
+            // Sheet2 is hidden, protected and hides zeros
+            string template = Template(2, x => x.Cell("A1").Str = "first",
+                "xl/workbook.xml", "name=\"Sheet2\"", "name=\"Sheet2\" state=\"hidden\"",
+                "xl/worksheets/sheet2.xml", "<sheetView workbookViewId=\"0\" /></sheetViews><sheetFormatPr defaultRowHeight=\"15\" /><sheetData />",
+                "<sheetView showZeros=\"0\" workbookViewId=\"0\" /></sheetViews><sheetFormatPr defaultRowHeight=\"15\" /><sheetData /><sheetProtection sheet=\"1\" />");
             string path = Books.NewPath();
             using (XlsxCore x = new XlsxCore(Books.Key))
             {
-                Assert.Equal(0, x.CreateBook(path, 2, xlsxVersion.ExcelOffice2016Transitional));
-                x.Cell("A1").Str = "first";
+                Assert.Equal(0, x.OpenBook(path, template));
+                x.SheetNo = 1;
+                Assert.Equal(new[] { false, true, false }, new[] { x.IsVisibleSheet, x.IsProtectedSheet, x.IsDspZeros });
+                x.SheetNo = 0;
+                Assert.Equal(new[] { true, false, true }, new[] { x.IsVisibleSheet, x.IsProtectedSheet, x.IsDspZeros });
                 x.SheetName = "One";
                 x.AddSheet(2, 1);
                 Assert.Equal(4, x.SheetCount);
@@ -80,9 +87,6 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 x.TabSelected = true;
                 x.ActiveSheet = 2;
                 Assert.Equal(ErrorNo.NONE, x.ErrorNo);
-                Assert.True(x.IsVisibleSheet);
-                Assert.False(x.IsProtectedSheet);
-                Assert.True(x.IsDspZeros);
                 x.CloseBook(true);
                 Assert.Equal(ErrorNo.NONE, x.ErrorNo);
 

@@ -83,7 +83,7 @@ internal CT_cNvSpPr CreateCNvSpPr( string tagName, XlsxDrawValue drawValue)
 	newElement.txBox = new XlsxBaseAttr();
 	newElement.SetParent( this, tagName);
 	AppendDefaultNodeList(null,newElement);
-	newElement.txBox.value = "1";
+	newElement.txBox.value = drawValue.isTextBox ? "1" : "0";
 	newElement.LearnAttribute("txBox", null, newElement.txBox);
 	SetModify();
 	return newElement;
