@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.IO.Compression;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
@@ -65,6 +67,38 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal("filled", Read(outPath, "B1"));
             }
             Assert.Equal("", Read(tpl, "B1"));
+        }
+
+        static void Patch(ZipArchive zip, string name, string pattern, string replacement)
+        {
+            ZipArchiveEntry entry = zip.GetEntry(name);
+            string xml;
+            using (StreamReader r = new StreamReader(entry.Open()))
+                xml = r.ReadToEnd();
+            Assert.Matches(pattern, xml);
+            entry.Delete();
+            using (StreamWriter w = new StreamWriter(zip.CreateEntry(name).Open()))
+                w.Write(Regex.Replace(xml, pattern, replacement));
+        }
+
+        [Fact]
+        public void TemplateFromAnotherProgramOpensAndTakesNewRows()
+        {
+            // LibreOffice writes xsd:boolean as "true"/"false"; sheetFormatPr is optional (ECMA-376 18.3.1.81)
+            string tpl = Template(), outPath = Books.NewPath();
+            using (ZipArchive zip = ZipFile.Open(tpl, ZipArchiveMode.Update))
+            {
+                Patch(zip, "xl/styles.xml", "(<cellXfs[^>]*><xf )", "$1applyAlignment=\"true\" applyProtection=\"false\" ");
+                Patch(zip, "xl/worksheets/sheet1.xml", "<sheetFormatPr[^>]*>", "");
+            }
+            using (XlsxCore x = new XlsxCore(Books.Key))
+            {
+                Assert.Equal(0, x.OpenBook(outPath, tpl));
+                x.Cell("A2").Str = "new row";
+                x.CloseBook(true);
+                Assert.Equal(ErrorNo.NONE, x.ErrorNo);
+            }
+            Assert.Equal("new row", Read(outPath, "A2"));
         }
 
         [Fact]
@@ -169,9 +203,10 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void OutOfRangeEmptyNameAndMissingTemplateSetErrorNo()
+        public void OutOfRangeEmptyNameMissingTemplateAndClosedBookSetErrorNo()
         {
             string tpl = Template();
+            object info;
             using (XlsxCore x = new XlsxCore(Books.Key))
             {
                 Assert.Equal(-1, x.OpenBook("", tpl));
@@ -182,11 +217,18 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal(ErrorNo.NULL_TEMPLATE_STREAM, x.ErrorNo);
 
                 Assert.Equal(0, x.OpenBook(Books.NewPath(), tpl));
+                Assert.Equal(-1, x.OpenBook(Books.NewPath(), tpl));
+                Assert.Equal(ErrorNo.ALREADY_BOOK_OPEN, x.ErrorNo);
                 x.SheetNo = 5;
                 Assert.Equal(ErrorNo.SHIET_NOT_EXIST, x.ErrorNo);
                 x.Pos(16384, 0).Str = "beyond";
                 Assert.Equal(ErrorNo.NO_REFERRING_AREA, x.ErrorNo);
                 x.CloseBook(false);
+
+                Assert.Equal(0, x.OpenBookEx(Books.NewPath(), tpl, out info));
+                x.CloseBookEx(false, info);
+                x.Cell("A1").Str = "closed";
+                Assert.Equal(ErrorNo.NOT_EXISTS_BOOK, x.ErrorNo);
             }
         }
     }

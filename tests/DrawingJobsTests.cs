@@ -108,7 +108,17 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 x.AddShape(5, 0, 0, 0, 0, -1, -1, dv, 0);
                 Assert.Equal(ErrorNo.NOT_EXISTS_BOOK, x.ErrorNo);
                 x.CreateBook(Books.NewPath(), 1, xlsxVersion.ExcelOffice2016Transitional);
-                x.AddShape(5, 0, 0, 0, 0, -1, -1, dv, 0);
+                // 図形のないシート、範囲外の番号
+                Assert.Null(x.ImageNames());
+                int count = -1, pos = -1;
+                x.GetShapeCount(ref count, ref pos);
+                Assert.Equal(0, count);
+                SHAPEDATA sd = new SHAPEDATA();
+                SHAPEPOSITION sp = new SHAPEPOSITION();
+                x.GetShapeData(3, ref sd, ref sp);
+                Assert.Null(sd.name);
+                Assert.Equal(ErrorNo.NONE, x.ErrorNo);
+                x.AddShape(5, 0, 0, 0, 0, -1, -1, dv, 0);     // セル未指定
                 Assert.Equal(ErrorNo.IndexRange, x.ErrorNo);
                 x.Cell("B2");
                 x.AddImage(png + ".none", 0, 0, 0, 0, -1, -1, dv, 0, 0, "pic");

@@ -14,7 +14,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         static void AddParts(string path)
         {
             StringBuilder palette = new StringBuilder("<colors><indexedColors>");
-            for (int i = 0; i < 64; i++)
+            for (int i = 0; i < 56; i++)        // LibreOffice は 56 色で書く
             {
                 palette.Append("<rgbColor rgb=\"FF" + (i == 2 ? "123456" : "000000") + "\"/>");
             }
@@ -30,7 +30,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                     + "<conditionalFormatting sqref=\"A1:A5 C1\"><cfRule type=\"cellIs\" dxfId=\"0\" priority=\"1\" operator=\"greaterThan\"><formula>10</formula></cfRule></conditionalFormatting>"
                     + "<dataValidations count=\"4\">"
                     + "<dataValidation type=\"list\" allowBlank=\"1\" showErrorMessage=\"1\" sqref=\"D1\"><formula1>\"a,b,c\"</formula1></dataValidation>"
-                    + "<dataValidation type=\"whole\" operator=\"greaterThan\" promptTitle=\"t\" prompt=\"p\" sqref=\"D2:D4\"><formula1>1</formula1><formula2>9</formula2></dataValidation>"
+                    + "<dataValidation type=\"whole\" operator=\"between\" allowBlank=\"true\" promptTitle=\"t\" prompt=\"p\" sqref=\"D2:D4\"><formula1>1</formula1><formula2>9</formula2></dataValidation>"
                     + "<dataValidation type=\"list\" sqref=\"D5\"><formula1>$F$1:$F$2</formula1></dataValidation>"
                     + "<dataValidation type=\"list\" sqref=\"D6\"><formula1>Items</formula1></dataValidation>"
                     + "</dataValidations>"
@@ -102,13 +102,8 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 double fontPoint = 0;
                 int fontColor = 0, fontStyle = 0, fontULine = 0;
                 x.GetFont(attr.ifnt, ref fontName, ref fontPoint, ref fontColor, ref fontStyle, ref fontULine);
-                Assert.Equal("Arial", fontName);
-                Assert.Equal(14, fontPoint);
-                Assert.Equal(0x563412, fontColor);
-                Assert.Equal(3, fontStyle);
-                Assert.Equal(1, fontULine);
-                Assert.Equal(1, attr.fls);
-                Assert.Equal(0x214365, attr.icvBack);
+                Assert.Equal(new object[] { "Arial", 14.0, 0x563412, 3, 1 }, new object[] { fontName, fontPoint, fontColor, fontStyle, fontULine });
+                Assert.Equal(new[] { 1, 0x214365 }, new[] { attr.fls, attr.icvBack });   // 塗りつぶしの色は icvBack (COLORREF)
 
                 Color[] palette = x.GetColorPalette();
                 Assert.Equal(64, palette.Length);
@@ -138,9 +133,8 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal(new[] { "a", "b", "c" }, list.data);
                 Assert.Equal("D1", list.cellPositions[0].CellString);
                 DataValidation whole = x.GetDataValidation(1);
-                Assert.Equal(DataValidationOperator.GreaterThan, whole._operator);
-                Assert.Equal(new[] { 1.0, 9.0 }, new[] { whole.min, whole.max });
-                Assert.Equal("p", whole.prompt);
+                Assert.Equal(DataValidationOperator.Between, whole._operator);   // LibreOffice の書き方 (operator="between", "true")
+                Assert.Equal(new object[] { 1, 1.0, 9.0, "p" }, new object[] { whole.allowBlank, whole.min, whole.max, whole.prompt });
                 Assert.Equal(new[] { "p", "7" }, x.GetDataValidation(2).data);
                 Assert.Equal(new[] { "u", "v" }, x.GetDataValidation(3).data);
 

@@ -824,7 +824,7 @@ namespace JalvoRia.Xlsx
 
 
         private static String[] ST_DataValidationType_NameTable = new String[8]
-			{ "", "whole", "decimal", "list", "date", "time", "textLength", "custom" };
+			{ "none", "whole", "decimal", "list", "date", "time", "textLength", "custom" };
 
     }
 
@@ -859,7 +859,7 @@ namespace JalvoRia.Xlsx
 
 
         private static String[] ST_DataValidationOperatorType_NameTable = new String[8] 
-			{ "", "notBetween", "equal", "notEqual", "greaterThan", "lessThan", "greaterThanOrEqual", "lessThanOrEqual" };
+			{ "between", "notBetween", "equal", "notEqual", "greaterThan", "lessThan", "greaterThanOrEqual", "lessThanOrEqual" };
 
     }
 

@@ -500,7 +500,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
             }
 
             this.colorPalettes = new System.Drawing.Color[64];
-            for (int i = 0; i < 64; i ++)
+            for (int i = 0; i < 64 && i < paletteSize; i ++)
             {
                 Int32 color = (Int32)XlsxShared.hexToUint(xlsxBookInfo.xlsxBookData.GetPalette(i).rgb.value);
                 this.colorPalettes[i] = System.Drawing.Color.FromArgb(_MAX_FORMAT, (_MAX_FORMAT & (color >> 0x10)), (_MAX_FORMAT & (color >> 8)), (_MAX_FORMAT & color));

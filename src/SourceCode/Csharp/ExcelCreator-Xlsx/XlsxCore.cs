@@ -405,15 +405,15 @@ namespace JalvoRia.ExcelCreator.Xlsx
                 }
                 if (XlsxBaseAttr.IsValid(element.allowBlank))
                 {
-                    dataValidation.allowBlank = Convert.ToInt32(element.allowBlank.value);
+                    dataValidation.allowBlank = (element.allowBlank.value == "1" || element.allowBlank.value == "true") ? 1 : 0;
                 }
                 if (XlsxBaseAttr.IsValid(element.showInputMessage))
                 {
-                    dataValidation.showInputMessage = Convert.ToInt32(element.showInputMessage.value);
+                    dataValidation.showInputMessage = (element.showInputMessage.value == "1" || element.showInputMessage.value == "true") ? 1 : 0;
                 }
                 if (XlsxBaseAttr.IsValid(element.showErrorMessage))
                 {
-                    dataValidation.showErrorMessage = Convert.ToInt32(element.showErrorMessage.value);
+                    dataValidation.showErrorMessage = (element.showErrorMessage.value == "1" || element.showErrorMessage.value == "true") ? 1 : 0;
                 }
                 if (XlsxBaseAttr.IsValid(element.promptTitle))
                 {
