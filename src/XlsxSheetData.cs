@@ -2945,11 +2945,11 @@ namespace JalvoRia.Xlsx
                         xfKey.protectionKey.valid = 1;
                         if (XlsxBaseAttr.IsValid(xf.protection.locked))
                         {
-                            int.TryParse(xf.protection.locked.value, out xfKey.protectionKey.locked);
+                            xfKey.protectionKey.locked = (xf.protection.locked.value == "1" || xf.protection.locked.value == "true") ? 1 : 0;
                         }
                         if (XlsxBaseAttr.IsValid(xf.protection.hidden))
                         {
-                            int.TryParse(xf.protection.hidden.value, out xfKey.protectionKey.hidden);
+                            xfKey.protectionKey.hidden = (xf.protection.hidden.value == "1" || xf.protection.hidden.value == "true") ? 1 : 0;
                         }
                     }
 

@@ -103,9 +103,9 @@ namespace JalvoRia.Xlsx
 				int.TryParse( indent.value, out alignmentKey.indent);
 			if ( XlsxBaseAttr.IsValid( textRotation))
 				int.TryParse( textRotation.value, out alignmentKey.textRotation);
-			if ( XlsxBaseAttr.IsValid( wrapText))
+			if ( XlsxBaseAttr.IsValid( wrapText) && wrapText.value != "0" && wrapText.value != "false")
 				alignmentKey.wrapText = 1;
-			if ( XlsxBaseAttr.IsValid( shrinkToFit))
+			if ( XlsxBaseAttr.IsValid( shrinkToFit) && shrinkToFit.value != "0" && shrinkToFit.value != "false")
 				alignmentKey.shrinkToFit = 1;
 			if ( XlsxBaseAttr.IsValid( mergeCell))
 				alignmentKey.mergeCell = 1;

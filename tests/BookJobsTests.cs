@@ -88,17 +88,27 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
             string tpl = Template(), outPath = Books.NewPath();
             using (ZipArchive zip = ZipFile.Open(tpl, ZipArchiveMode.Update))
             {
-                Patch(zip, "xl/styles.xml", "(<cellXfs[^>]*><xf )", "$1applyAlignment=\"true\" applyProtection=\"false\" ");
+                Patch(zip, "xl/styles.xml", "(<cellXfs[^>]*><xf )([^>]*?)\\s*/>",
+                    "$1applyAlignment=\"true\" applyProtection=\"true\" $2><alignment wrapText=\"false\"/><protection locked=\"true\"/></xf>");
                 Patch(zip, "xl/worksheets/sheet1.xml", "<sheetFormatPr[^>]*>", "");
             }
             using (XlsxCore x = new XlsxCore(Books.Key))
             {
                 Assert.Equal(0, x.OpenBook(outPath, tpl));
                 x.Cell("A2").Str = "new row";
+                x.Cell("A1").FontName = "Arial";
                 x.CloseBook(true);
                 Assert.Equal(ErrorNo.NONE, x.ErrorNo);
             }
             Assert.Equal("new row", Read(outPath, "A2"));
+            using (ZipArchive zip = ZipFile.OpenRead(outPath))
+            using (StreamReader r = new StreamReader(zip.GetEntry("xl/styles.xml").Open()))
+                Assert.DoesNotContain("wrapText=\"1\"", r.ReadToEnd());
+            using (XlsxCore x = new XlsxCore(Books.Key))
+            {
+                x.ReadBook(outPath);
+                Assert.True(x.Cell("A1").Locked);
+            }
         }
 
         [Fact]

@@ -973,10 +973,10 @@ namespace JalvoRia.ExcelCreator.Xlsx
       attr.fShrinkToFit = (short)xfKey.alignmentKey.shrinkToFit;
       if (xf.protection != null) {
         if (XlsxBaseAttr.IsValid(xf.protection.hidden)) {
-          Int16.TryParse(xf.protection.hidden.value, out attr.fHidden);
+          attr.fHidden = (short)((xf.protection.hidden.value == "1" || xf.protection.hidden.value == "true") ? 1 : 0);
         }
         if (XlsxBaseAttr.IsValid(xf.protection.locked)) {
-          Int16.TryParse(xf.protection.locked.value, out attr.fLocked);
+          attr.fLocked = (short)((xf.protection.locked.value == "1" || xf.protection.locked.value == "true") ? 1 : 0);
         }
       }
       attr.cIndent = (short)xfKey.alignmentKey.indent;

@@ -267,11 +267,11 @@ namespace JalvoRia.Xlsx
                 xfKey.protectionKey.valid = 1;
                 if (XlsxBaseAttr.IsValid(this.protection.locked))
                 {
-                    int.TryParse(this.protection.locked.value, out xfKey.protectionKey.locked);
+                    xfKey.protectionKey.locked = (this.protection.locked.value == "1" || this.protection.locked.value == "true") ? 1 : 0;
                 }
                 if (XlsxBaseAttr.IsValid(this.protection.hidden))
                 {
-                    int.TryParse(this.protection.hidden.value, out xfKey.protectionKey.hidden);
+                    xfKey.protectionKey.hidden = (this.protection.hidden.value == "1" || this.protection.hidden.value == "true") ? 1 : 0;
                 }
             }
 		}
