@@ -2945,11 +2945,11 @@ namespace JalvoRia.Xlsx
                         xfKey.protectionKey.valid = 1;
                         if (XlsxBaseAttr.IsValid(xf.protection.locked))
                         {
-                            xfKey.protectionKey.locked = (xf.protection.locked.value == "1" || xf.protection.locked.value == "true") ? 1 : 0;
+                            xfKey.protectionKey.locked = XlsxBaseAttr.IsTrue(xf.protection.locked) ? 1 : 0;
                         }
                         if (XlsxBaseAttr.IsValid(xf.protection.hidden))
                         {
-                            xfKey.protectionKey.hidden = (xf.protection.hidden.value == "1" || xf.protection.hidden.value == "true") ? 1 : 0;
+                            xfKey.protectionKey.hidden = XlsxBaseAttr.IsTrue(xf.protection.hidden) ? 1 : 0;
                         }
                     }
 

@@ -973,10 +973,10 @@ namespace JalvoRia.ExcelCreator.Xlsx
       attr.fShrinkToFit = (short)xfKey.alignmentKey.shrinkToFit;
       if (xf.protection != null) {
         if (XlsxBaseAttr.IsValid(xf.protection.hidden)) {
-          attr.fHidden = (short)((xf.protection.hidden.value == "1" || xf.protection.hidden.value == "true") ? 1 : 0);
+          attr.fHidden = (short)(XlsxBaseAttr.IsTrue(xf.protection.hidden) ? 1 : 0);
         }
         if (XlsxBaseAttr.IsValid(xf.protection.locked)) {
-          attr.fLocked = (short)((xf.protection.locked.value == "1" || xf.protection.locked.value == "true") ? 1 : 0);
+          attr.fLocked = (short)(XlsxBaseAttr.IsTrue(xf.protection.locked) ? 1 : 0);
         }
       }
       attr.cIndent = (short)xfKey.alignmentKey.indent;

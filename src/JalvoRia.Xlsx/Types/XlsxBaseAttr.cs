@@ -15,5 +15,13 @@ namespace JalvoRia.Xlsx
         {
             return attr != null && !string.IsNullOrEmpty(attr.value);
         }
+
+        /// <summary>
+        /// xsd:boolean の属性が真("1" または "true")か
+        /// </summary>
+        internal static bool IsTrue(XlsxBaseAttr attr)
+        {
+            return IsValid(attr) && (attr.value == "1" || attr.value == "true");
+        }
     }
 }

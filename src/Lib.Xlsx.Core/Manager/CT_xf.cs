@@ -223,8 +223,7 @@ namespace JalvoRia.Xlsx
             {
                 int.TryParse(this.quotePrefix.value, out xfKey.quotePrefix);
             }
-			if (XlsxBaseAttr.IsValid(this.applyAlignment)
-				&& (this.applyAlignment.value == "1" || this.applyAlignment.value == "true"))
+			if (XlsxBaseAttr.IsTrue(this.applyAlignment))
 			{
 				xfKey.ApplyFlags |= XFKey.DEF_XF_applyAlignment;
 			}
@@ -252,8 +251,7 @@ namespace JalvoRia.Xlsx
 				if (!uint.TryParse(applyNumberFormat.value, out v)) v = 1;
 				if (v == 1) xfKey.ApplyFlags |= XFKey.DEF_XF_applyNumberFormat;
 			}
-			if (XlsxBaseAttr.IsValid(this.applyProtection)
-				&& (this.applyProtection.value == "1" || this.applyProtection.value == "true"))
+			if (XlsxBaseAttr.IsTrue(this.applyProtection))
 			{
 				xfKey.ApplyFlags |= XFKey.DEF_XF_applyProtection;
 			}
@@ -267,11 +265,11 @@ namespace JalvoRia.Xlsx
                 xfKey.protectionKey.valid = 1;
                 if (XlsxBaseAttr.IsValid(this.protection.locked))
                 {
-                    xfKey.protectionKey.locked = (this.protection.locked.value == "1" || this.protection.locked.value == "true") ? 1 : 0;
+                    xfKey.protectionKey.locked = XlsxBaseAttr.IsTrue(this.protection.locked) ? 1 : 0;
                 }
                 if (XlsxBaseAttr.IsValid(this.protection.hidden))
                 {
-                    xfKey.protectionKey.hidden = (this.protection.hidden.value == "1" || this.protection.hidden.value == "true") ? 1 : 0;
+                    xfKey.protectionKey.hidden = XlsxBaseAttr.IsTrue(this.protection.hidden) ? 1 : 0;
                 }
             }
 		}

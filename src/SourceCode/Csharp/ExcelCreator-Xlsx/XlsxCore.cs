@@ -405,15 +405,15 @@ namespace JalvoRia.ExcelCreator.Xlsx
                 }
                 if (XlsxBaseAttr.IsValid(element.allowBlank))
                 {
-                    dataValidation.allowBlank = (element.allowBlank.value == "1" || element.allowBlank.value == "true") ? 1 : 0;
+                    dataValidation.allowBlank = XlsxBaseAttr.IsTrue(element.allowBlank) ? 1 : 0;
                 }
                 if (XlsxBaseAttr.IsValid(element.showInputMessage))
                 {
-                    dataValidation.showInputMessage = (element.showInputMessage.value == "1" || element.showInputMessage.value == "true") ? 1 : 0;
+                    dataValidation.showInputMessage = XlsxBaseAttr.IsTrue(element.showInputMessage) ? 1 : 0;
                 }
                 if (XlsxBaseAttr.IsValid(element.showErrorMessage))
                 {
-                    dataValidation.showErrorMessage = (element.showErrorMessage.value == "1" || element.showErrorMessage.value == "true") ? 1 : 0;
+                    dataValidation.showErrorMessage = XlsxBaseAttr.IsTrue(element.showErrorMessage) ? 1 : 0;
                 }
                 if (XlsxBaseAttr.IsValid(element.promptTitle))
                 {
