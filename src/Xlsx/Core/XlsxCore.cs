@@ -1379,22 +1379,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
         /// <returns>位置が無いときはfalse</returns>
         internal bool GetCurrentPos(XlsxBookData bookData, ref int x, ref int y)
         {
-            string nextcell = null;
-            string calledVarNameFuncName = null;
-
-            Rectangle rect = CellToPosition(bookData, cellString, ref nextcell, ref calledVarNameFuncName);
-
-            if (!String.IsNullOrEmpty(calledVarNameFuncName))
-            {
-                int index = -1, range = -1;
-                if (!xlsxBookInfo.xlsxSheetData.GetVarIndexPosition(calledVarNameFuncName, ref index, ref range))
-                {
-                    return false;
-                }
-                XlsxVarNameDef varDef = xlsxBookInfo.xlsxSheetData.GetVarNameDef(index);
-                rect.X += varDef.sx;
-                rect.Y += varDef.sy;
-            }
+            Rectangle rect = GetCellScope();
 
             x = rect.X;
             y = rect.Y;
