@@ -29,9 +29,16 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 x.Cell("E2:F4");
                 x.AddImage(png, 0, 0, 0, 0, -1, -1, dv, 0, 0, "pic2");
                 Assert.Equal(new[] { "pic1", "pic2" }, x.ImageNames());
-                x.DeleteImage("pic2");
+                x.DeleteImage("pic1");
                 Assert.Equal(ErrorNo.NONE, x.ErrorNo);
-                Assert.Equal(new[] { "pic1" }, x.ImageNames());
+                Assert.Equal(new[] { "pic2" }, x.ImageNames());
+                int count = 0, pos = 0, type = 0;
+                x.GetShapeCount(ref count, ref pos);
+                Assert.Equal(1, count);
+                SHAPEDATA sd = new SHAPEDATA();
+                SHAPEPOSITION sp = new SHAPEPOSITION();
+                x.GetShapeData(0, ref sd, ref sp);
+                Assert.Equal("pic2", sd.name);
                 x.Cell("B6:D8");
                 x.AddLine(1, 0, 0, 0, 0, -1, -1, dv, 0);
                 x.Cell("E6:F8");
@@ -43,18 +50,15 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal(ErrorNo.NONE, x.ErrorNo);
 
                 Assert.Equal(0, x.ReadBook(path));
-                int count = 0, pos = 0, type = 0;
                 x.GetShapeCount(ref count, ref pos);
                 Assert.Equal(4, count);
                 x.GetShapeType(ref type, ref pos);
                 Assert.Equal(1, pos);
-                SHAPEDATA sd = new SHAPEDATA();
-                SHAPEPOSITION sp = new SHAPEPOSITION();
                 x.GetShapeData(0, ref sd, ref sp);
                 Assert.True(sd.isImage);
                 Assert.Equal(Png, sd.image);
-                Assert.Equal("pic1", sd.name);
-                Assert.Equal(new[] { 1, 1 }, new[] { sp.sx, sp.sy });
+                Assert.Equal("pic2", sd.name);
+                Assert.Equal(new[] { 4, 1 }, new[] { sp.sx, sp.sy });
                 x.GetShapeData(2, ref sd, ref sp);
                 Assert.Equal(5, sd.shapeType);
                 Assert.Equal(0x563412, sd.fillColor);    // 0xRRGGBB で書き、COLORREF で読む

@@ -937,6 +937,7 @@ namespace JalvoRia.Xlsx
 					DrawParam drawParam = new DrawParam((XlsxBaseDrw)ct_twoCellAnchor.mainNodeList[k]);
 					if (drawParam.pic != null && drawParam.pic.nvPicPr != null && drawParam.pic.nvPicPr.cNvPr != null && XlsxBaseAttr.IsValid(drawParam.pic.nvPicPr.cNvPr.name) == true && name == drawParam.pic.nvPicPr.cNvPr.name.value) {
 						wsDr.RemoveChild(i, 1);
+						this.LoadDrawTableAll();
 						return true;
 					}
 				}
