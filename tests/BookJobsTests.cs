@@ -112,6 +112,48 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
+        public void BookWithRelationshipTargetsFromThePackageRootOpens()
+        {
+            // openpyxl は Target="/xl/worksheets/sheet1.xml" のようにパッケージルートから書く
+            string tpl = Books.NewPath(), png = Books.NewPath(".png"), outPath = Books.NewPath();
+            File.WriteAllBytes(png, DrawingJobsTests.Png);
+            using (XlsxCore x = new XlsxCore(Books.Key))
+            {
+                x.CreateBook(tpl, 1, xlsxVersion.ExcelOffice2016Transitional);
+                x.Cell("A1").Str = "template";
+                x.Cell("C3:D4").AddImage(png, 0, 0, 0, 0, -1, -1, new DrawValue(), 0, 0, "pic");
+                x.CloseBook(true);
+            }
+            using (ZipArchive zip = ZipFile.Open(tpl, ZipArchiveMode.Update))
+            {
+                Patch(zip, "xl/_rels/workbook.xml.rels", "Target=\"(?!/)", "Target=\"/xl/");
+                Patch(zip, "xl/worksheets/_rels/sheet1.xml.rels", "Target=\"\\.\\./", "Target=\"/xl/");
+            }
+            using (XlsxCore x = new XlsxCore(Books.Key))
+            {
+                Assert.Equal(0, x.OpenBook(outPath, tpl));
+                x.SheetNo = 0;
+                Assert.Equal(ErrorNo.NONE, x.ErrorNo);
+                Assert.Equal("template", x.Cell("A1").Str);
+                int count = 0, pos = 0;
+                x.GetShapeCount(ref count, ref pos);
+                Assert.Equal(1, count);
+                x.Cell("B1").Str = "filled";
+                x.CloseBook(true);
+                Assert.Equal(ErrorNo.NONE, x.ErrorNo);
+            }
+            using (XlsxCore x = new XlsxCore(Books.Key))
+            {
+                Assert.Equal(0, x.ReadBook(outPath));
+                Assert.Equal("template", x.Cell("A1").Str);
+                Assert.Equal("filled", x.Cell("B1").Str);
+                int count = 0, pos = 0;
+                x.GetShapeCount(ref count, ref pos);
+                Assert.Equal(1, count);
+            }
+        }
+
+        [Fact]
         public void J4_ReadBookReadsBackEachKindOfValue()
         {
             string path = Books.NewPath();

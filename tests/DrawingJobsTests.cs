@@ -10,7 +10,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
     public class DrawingJobsTests
     {
         // 1x1 の赤い PNG
-        static readonly byte[] Png = Convert.FromBase64String(
+        internal static readonly byte[] Png = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==");
 
         [Fact]

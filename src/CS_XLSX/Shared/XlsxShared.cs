@@ -795,7 +795,7 @@ namespace JalvoRia.Xlsx {
             if (!relativeFileName.Contains("/xl/")) {
                 return relativeFileName;
             }
-            return "/xl/" + relativeFileName.Substring(4);
+            return "xl/" + relativeFileName.Substring(4);
         }
 
 

@@ -354,6 +354,7 @@ namespace JalvoRia.Xlsx
 		internal XmlsEntry Search(string prefix, string name)
 		{
 			string	fullName;
+			if (prefix != null && name != null && name.StartsWith("/")) { prefix = null; name = name.Substring(1); }	// パッケージルートからのパス
 			if (prefix != null) fullName = String.Format("{0}{1}", prefix, name);
 			else fullName = name ?? "";
 			if (!searchTable.ContainsKey(fullName)) return null;
