@@ -360,6 +360,10 @@ namespace JalvoRia.ExcelCreator.Xlsx
                 if(! IsValid()){
                     return;
                 }
+                if(xlsxBookInfo.xlsxSheetData == null){
+                    SetError(ErrorNo.SHIET_NOT_EXIST);
+                    return;
+                }
                 xlsxBookInfo.xlsxSheetData.SetChangeRefSheetFlg(value);
                 return;
             }            
@@ -754,17 +758,18 @@ namespace JalvoRia.ExcelCreator.Xlsx
                     if(rect.Width == _ERROR_OPEN){
                         rect.Width = rect.X;
                     }
+                    double colWidth = value;
                     // 1以上のときは0.625を足す
                     if(value >= 1.0){
-                        value += 0.625;
+                        colWidth += 0.625;
                     }
                     // 1未満の正数は0.625倍を足す
                     else if(value > 0){
-                        value += 0.625*value;
+                        colWidth += 0.625*value;
                     }
                         
                     for(int col = rect.X;  col <= rect.Width; col++){
-                        if(! xlsxBookInfo.xlsxSheetData.SetColWidth(col, value)){
+                        if(! xlsxBookInfo.xlsxSheetData.SetColWidth(col, colWidth)){
                             retError = ErrorNo.FILE_WRITE_ERROR;
                             break;
                         }
@@ -1145,8 +1150,11 @@ namespace JalvoRia.ExcelCreator.Xlsx
                     else if(xlsxCellValue.valueType == XlsxCellValueType.Long){
                         retLong = xlsxCellValue.lVal;
                     }
-                    else if(xlsxCellValue.valueType == XlsxCellValueType.Double||  xlsxCellValue.valueType == XlsxCellValueType.Error){
+                    else if(xlsxCellValue.valueType == XlsxCellValueType.Double){
                         retLong = Convert.ToInt32(xlsxCellValue.dblVal);
+                    }
+                    else if(xlsxCellValue.valueType == XlsxCellValueType.Error){
+                        retLong = xlsxCellValue.lVal;
                     }
                     else if(xlsxCellValue.valueType == XlsxCellValueType.String){
                         retLong = Convert.ToInt32(xlsxCellValue.s);
