@@ -595,7 +595,7 @@ namespace JalvoRia.Xlsx
 			}
 			if(XlsxBaseAttr.IsValid(row.ht))
 			{
-				double.TryParse(row.ht.value, out rowHeight);
+				double.TryParse(row.ht.value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out rowHeight);
 				return true;
 			}
 			return false;
@@ -631,7 +631,7 @@ namespace JalvoRia.Xlsx
 			if(row.ht == null) { row.ht = new XlsxBaseAttr(); }
 			if(row.customHeight == null) { row.customHeight = new XlsxBaseAttr(); }
 			bool validHt = XlsxBaseAttr.IsValid(row.ht) ? false : true;
-			row.ht.value = rowHeight.ToString();
+			row.ht.value = rowHeight.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			bool validCustomHeight = XlsxBaseAttr.IsValid(row.customHeight) ? false : true;
 			row.customHeight.value = "1";
 			if(validHt) {
