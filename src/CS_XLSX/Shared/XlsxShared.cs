@@ -460,9 +460,9 @@ namespace JalvoRia.Xlsx {
             }
 
 			if (serialNo > 0) {
-                return string.Format("{0}/{1}{2}{3}", directory, filename, serialNo, extention);
+                return string.Format("{0}{1}{2}{3}", string.IsNullOrEmpty(directory) ? "" : directory + "/", filename, serialNo, extention);
             } else {
-                return string.Format("{0}/{1}", directory, filename);
+                return string.Format("{0}{1}", string.IsNullOrEmpty(directory) ? "" : directory + "/", filename);
             }
         }
 
