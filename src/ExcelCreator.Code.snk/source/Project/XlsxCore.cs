@@ -70,7 +70,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
 
             ErrorNo errorNo = ErrorNo.NO_ERROR;
 
-            if(selectXlsxSheetData.RowPaste(dy) == false)
+            if(dy != -1 && selectXlsxSheetData.RowPaste(dy) == false)
             {
                 errorNo = ErrorNo.CLIP_ERROR;
             }
@@ -890,6 +890,12 @@ namespace JalvoRia.ExcelCreator.Xlsx
             if (cellClearMode == CellClearMode.CellClearModeAll)
             {
                 Clear();
+                return;
+            }
+
+            if (xlsxBookInfo.xlsxSheetData == null)
+            {
+                SetError(ErrorNo.NO_BLOCK_SELECTED);
                 return;
             }
 
