@@ -628,7 +628,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
       drawValueS.ln.isNoFill = drawValue.islnNoFill;
  
       //イメージ配置
-      bool isSheet = SetShapePosition(xlsxBookInfo.xlsxSheetData,
+      bool isSheet = SetShapePosition(xlsxSheetData,
                                       ref drawValueS,
                                       rectCell,
                                       sxOffset, syOffset,
