@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml ;
 using System.Xml.Schema ;
 using ExcelRef = JalvoRia.ExcelCreator;
@@ -148,6 +149,7 @@ namespace JalvoRia.Xlsx
             {
                 XlsxBase item = childNodeList[i];
                 XlsxBase customClass = item.customClass;
+                if (customClass == null) { continue; }
                 if (customClass.nodeName != null && string.Compare(customClass.nodeName, "v") == 0)
                 {
                     XlsxBase val = CreateValue(false);
@@ -375,14 +377,14 @@ namespace JalvoRia.Xlsx
             {
                 cellValue.s = this.f.nodeValue;
                 cellValue.valueType = XlsxCellValueType.Double;
-                double.TryParse(val, out cellValue.dblVal);
+                double.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out cellValue.dblVal);
                 return true;
             }
             else if (this.f != null && this.f.t != null && string.Compare(this.f.t.value, "shared") == 0)
             {
                 cellValue.s = ((CT_worksheet)this.parent.parent.parent).xlsxSheetData.GetSharedFormulaString(rx, ry);
                 cellValue.valueType = XlsxCellValueType.Double;
-                double.TryParse(val, out cellValue.dblVal);
+                double.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out cellValue.dblVal);
                 return true;
             }
 
@@ -392,7 +394,7 @@ namespace JalvoRia.Xlsx
             if (straVal > 9 || val.Contains(".") || val.Contains("E"))
             {
                 cellValue.valueType = XlsxCellValueType.Double;
-                double.TryParse(val, out cellValue.dblVal);
+                double.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out cellValue.dblVal);
             }
             else
             {
@@ -525,11 +527,11 @@ namespace JalvoRia.Xlsx
                     v = CreateValue(true);
                     if (cellValue.doubleCellValueMode == ExcelRef.DoubleCellValueMode.NoRounding)
                     {
-                        v.nodeValue = cellValue.dblVal.ToString("G17");
+                        v.nodeValue = cellValue.dblVal.ToString("G17", CultureInfo.InvariantCulture);
                     }
                     else
                     {
-                        v.nodeValue = cellValue.dblVal.ToString("G15");
+                        v.nodeValue = cellValue.dblVal.ToString("G15", CultureInfo.InvariantCulture);
                     }
                     break;
                 case XlsxCellValueType.String:
@@ -549,11 +551,11 @@ namespace JalvoRia.Xlsx
                         v = CreateValue(true);
                         if (cellValue.doubleCellValueMode == ExcelRef.DoubleCellValueMode.NoRounding)
                         {
-                            v.nodeValue = cellValue.dblVal.ToString("G17");
+                            v.nodeValue = cellValue.dblVal.ToString("G17", CultureInfo.InvariantCulture);
                         }
                         else
                         {
-                            v.nodeValue = cellValue.dblVal.ToString("G15");
+                            v.nodeValue = cellValue.dblVal.ToString("G15", CultureInfo.InvariantCulture);
                         }
                     }
                     break;
@@ -728,7 +730,7 @@ namespace JalvoRia.Xlsx
             // value
             buf = new byte[nl];
             memory.Read(buf, 0, nl);
-            return System.Text.Encoding.Default.GetString(buf);
+            return System.Text.Encoding.UTF8.GetString(buf);
         }
         internal XlsxBaseAttr ReadAttributeData(System.IO.MemoryStream memory)
         {
@@ -770,7 +772,7 @@ namespace JalvoRia.Xlsx
             {
                 memory.Write(BitConverter.GetBytes(0), 0, 4); return;
             }
-            byte[] data = System.Text.Encoding.Default.GetBytes(value);
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(value);
             // Length
             memory.Write(BitConverter.GetBytes(data.Length), 0, 4);
             // String
