@@ -122,6 +122,7 @@ namespace JalvoRia.Xlsx
 				return null;
 
 			CT_numFmts newNumFmts = new CT_numFmts();
+			this.numFmts = newNumFmts;
 			newNumFmts.SetParent(this, "numFmts");
 			this.AppendDefaultNodeList(null, newNumFmts, 0);
 			this.SetModify();
