@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 #if NET_5
 using System.Runtime.Versioning;
@@ -341,7 +342,7 @@ namespace JalvoRia.Xlsx
 					return true;
 				}
 
-				double.TryParse(existColumn.width.value, out colWidth);
+				double.TryParse(existColumn.width.value, NumberStyles.Float, CultureInfo.InvariantCulture, out colWidth);
 				return true;
 			}
 
@@ -411,17 +412,17 @@ namespace JalvoRia.Xlsx
 			if (this.pageMargins.footer == null)
 				this.pageMargins.footer = new XlsxBaseAttr();
 			if (left >= 0)
-				this.pageMargins.left.value = left.ToString("G17");
+				this.pageMargins.left.value = left.ToString("G17", CultureInfo.InvariantCulture);
 			if (right >= 0)
-				this.pageMargins.right.value = right.ToString("G17");
+				this.pageMargins.right.value = right.ToString("G17", CultureInfo.InvariantCulture);
 			if (top >= 0)
-				this.pageMargins.top.value = top.ToString("G17");
+				this.pageMargins.top.value = top.ToString("G17", CultureInfo.InvariantCulture);
 			if (bottom >= 0)
-				this.pageMargins.bottom.value = bottom.ToString("G17");
+				this.pageMargins.bottom.value = bottom.ToString("G17", CultureInfo.InvariantCulture);
 			if (header >= 0)
-				this.pageMargins.header.value = header.ToString("G17");
+				this.pageMargins.header.value = header.ToString("G17", CultureInfo.InvariantCulture);
 			if (footer >= 0)
-				this.pageMargins.footer.value = footer.ToString("G17");
+				this.pageMargins.footer.value = footer.ToString("G17", CultureInfo.InvariantCulture);
 
 			if (this.pageMargins.left.value == null)
 				this.pageMargins.left.value = "0.7874";
@@ -460,17 +461,17 @@ namespace JalvoRia.Xlsx
 				return false;
 
 			if (XlsxBaseAttr.IsValid(this.pageMargins.left))
-				double.TryParse(this.pageMargins.left.value, out left);
+				double.TryParse(this.pageMargins.left.value, NumberStyles.Float, CultureInfo.InvariantCulture, out left);
 			if (XlsxBaseAttr.IsValid(this.pageMargins.right))
-				double.TryParse(this.pageMargins.right.value, out right);
+				double.TryParse(this.pageMargins.right.value, NumberStyles.Float, CultureInfo.InvariantCulture, out right);
 			if (XlsxBaseAttr.IsValid(this.pageMargins.top))
-				double.TryParse(this.pageMargins.top.value, out top);
+				double.TryParse(this.pageMargins.top.value, NumberStyles.Float, CultureInfo.InvariantCulture, out top);
 			if (XlsxBaseAttr.IsValid(this.pageMargins.bottom))
-				double.TryParse(this.pageMargins.bottom.value, out bottom);
+				double.TryParse(this.pageMargins.bottom.value, NumberStyles.Float, CultureInfo.InvariantCulture, out bottom);
 			if (XlsxBaseAttr.IsValid(this.pageMargins.header))
-				double.TryParse(this.pageMargins.header.value, out header);
+				double.TryParse(this.pageMargins.header.value, NumberStyles.Float, CultureInfo.InvariantCulture, out header);
 			if (XlsxBaseAttr.IsValid(this.pageMargins.footer))
-				double.TryParse(this.pageMargins.footer.value, out footer);
+				double.TryParse(this.pageMargins.footer.value, NumberStyles.Float, CultureInfo.InvariantCulture, out footer);
 
 			return true;
 		}
