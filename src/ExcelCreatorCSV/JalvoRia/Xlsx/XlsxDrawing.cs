@@ -527,8 +527,8 @@ namespace JalvoRia.Xlsx
 			//座標変換の回転
 			if (XlsxBaseAttr.IsValid(xfrm.rot)) { Int32.TryParse(xfrm.rot.value, out drawValue.xfrm_rot); }
 			//座標変換反転
-			if (XlsxBaseAttr.IsValid(xfrm.flipH)) { drawValue.isFlipH = Int32.Parse(xfrm.flipH.value) == 0 ? false : true; }
-			if (XlsxBaseAttr.IsValid(xfrm.flipV)) { drawValue.isFlipV = Int32.Parse(xfrm.flipV.value) == 0 ? false : true; }
+			if (XlsxBaseAttr.IsValid(xfrm.flipH)) { drawValue.isFlipH = XlsxBaseAttr.IsTrue(xfrm.flipH); }
+			if (XlsxBaseAttr.IsValid(xfrm.flipV)) { drawValue.isFlipV = XlsxBaseAttr.IsTrue(xfrm.flipV); }
 			//位置
 			if (xfrm.off != null) {
 				if (XlsxBaseAttr.IsValid(xfrm.off.x)) { Int32.TryParse(xfrm.off.x.value, out drawValue.off_x); }
@@ -588,6 +588,9 @@ namespace JalvoRia.Xlsx
 				    String.Compare(ct_Relationship.Id.value, drawBlipFill.r_embed, true) == 0) {
 					if (XlsxBaseAttr.IsValid(ct_Relationship.Target)) {
 						drawBlipFill.fileName = ct_Relationship.Target.value;
+					}
+					if (ct_Relationship.xmlsEntry == null) {
+						return false;
 					}
 					drawBlipFill.entry = ct_Relationship.xmlsEntry.fileData;
 					drawBlipFill.size = ct_Relationship.xmlsEntry.fileDataSize;
