@@ -58,7 +58,7 @@ namespace JalvoRia.Xlsx
 			subvalue = item1.theme - item2.theme;
 			retcd = (int)(subvalue);
 			if (subvalue != 0)	{	return retcd;	}
-			if ( (retcd = (int)(item1.tint - item2.tint)) != 0)   {   return retcd; }
+			if ( (retcd = item1.tint.CompareTo(item2.tint)) != 0)   {   return retcd; }
 			return (0); 
 		}
 		internal  void CopyTo(ref ColorDefine s)
