@@ -43,6 +43,14 @@ namespace JalvoRia.Xlsx
                 gsWk = s.gsLst[idx];
                 this.gsLst.Add(gsWk);
             }
+            this.flip = s.flip;
+            this.path = s.path;
+            this.rotWithShape = s.rotWithShape;
+            this.lin_Valid = s.lin_Valid;
+            this.lin_ang = s.lin_ang;
+            this.lin_scaled = s.lin_scaled;
+            this.path_fillToRect = s.path_fillToRect;
+            this.tileRect = s.tileRect;
             return this;
         }
     }
