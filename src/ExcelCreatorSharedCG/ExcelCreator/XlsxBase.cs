@@ -114,6 +114,7 @@ namespace JalvoRia.Xlsx
                     reader.MoveToAttribute(i);
                     this.LearnAttribute(reader.Name, reader.Value, null, false, -1);
                 }
+                reader.MoveToElement();
             }
             if (!reader.IsEmptyElement)
             {
@@ -168,6 +169,10 @@ namespace JalvoRia.Xlsx
                         if (string.IsNullOrEmpty(this.attributeList[index].name))
                         {
                             this.attributeList[index].name = name;
+                        }
+                        if (value != null)
+                        {
+                            this.attributeList[index].value = value;
                         }
                         return true;
                     }
@@ -532,7 +537,7 @@ namespace JalvoRia.Xlsx
 			}
 
 			int nMainCount = mainNodeList.Count;
-			if (nMainCount > 0 && string.Compare(this.nodeName, "worksheet") != 0)
+			if (nMainCount > 0 && (string.Compare(this.nodeName, "worksheet") != 0 || workSheetnodePosition == -1))
 			{
 				foreach (var v in this.mainNodeList)
 				{
