@@ -31,7 +31,7 @@ namespace JalvoRia.Xlsx
             {
                 if (disposing)
                 {
-                    calcChain.Dispose();
+                    calcChain?.Dispose();
                     calcChain = null;
                 }
                 disposed = true;
