@@ -30,7 +30,7 @@ namespace JalvoRia.Xlsx
             {
                 if (disposing)
                 {
-                    Properties.Dispose();
+                    if (Properties != null) Properties.Dispose();
                     Properties = null;
                 }
                 disposed = true;
