@@ -31,7 +31,7 @@ namespace JalvoRia.Xlsx
             {
                 if (disposing)
                 {
-                    sst.Dispose();
+                    sst?.Dispose();
                     sst = null;
                 }
                 disposed = true;
