@@ -79,12 +79,15 @@ using System.Xml;
                     switch (reader.Name)
                     {
                         case "xdr:solidFill":
+                        case "a:solidFill":
                             this.GET_ELEMNTDATA_MACRO_CHILD_NODE(ref this.solidFill, reader);
                             break;
                         case "xdr:noFill":
+                        case "a:noFill":
                             this.GET_ELEMNTDATA_MACRO_CHILD_NODE(ref this.noFill, reader);
                             break;
                         case "xdr:blipFill":
+                        case "a:blipFill":
                             this.GET_ELEMNTDATA_MACRO_CHILD_NODE(ref this.blipFill, reader);
                             break;
 
