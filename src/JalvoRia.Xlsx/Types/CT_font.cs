@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using System.Globalization;
 
 namespace JalvoRia.Xlsx
 {
@@ -163,7 +164,7 @@ namespace JalvoRia.Xlsx
             }
             if (sz != null && XlsxBaseAttr.IsValid(sz.val))
             {
-                double.TryParse(sz.val.value, out attr.sz);
+                double.TryParse(sz.val.value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out attr.sz);
             }
             attr.b = GetBoolean(b);
             attr.i = GetBoolean(i);
@@ -243,7 +244,7 @@ namespace JalvoRia.Xlsx
             }
             if (attr.sz > 0)
             {
-                sz = CreateVal("sz", attr.sz.ToString());
+                sz = CreateVal("sz", attr.sz.ToString(CultureInfo.InvariantCulture));
             }
             if (attr.col.validFlgs != 0)
             {
