@@ -119,6 +119,7 @@ internal class CT_Relationships : XlsxBase
 		relationship.Target = new XlsxBaseAttr();
 		relationship.SetParent(this, "Relationship");
 		relationship.Id.value = source.Id.value;
+		maxId = -1;
 		relationship.Type.value = source.Type.value;
 		relationship.Target.value = (sTarget != null) ? sTarget : 
 		        source.Target.value;
