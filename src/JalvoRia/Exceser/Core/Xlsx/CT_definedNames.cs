@@ -86,6 +86,7 @@ namespace JalvoRia.Xlsx
 		int		childCount = GetMainChildCount();
 	    if (childCount != searchTable.Count)
 	    {
+	        searchTable.Clear();
     		for (int loopCount=0; loopCount<childCount; loopCount++)
     		{
     			CT_definedName	child = (CT_definedName)mainNodeList[loopCount];
@@ -271,6 +272,7 @@ namespace JalvoRia.Xlsx
 						targetSheetId, baseX, baseY, deleteXCount, deleteYCount, moveXCount, moveYCount, true, false);
 			    if (! isDelete)
 			    {
+					searchTable.Clear();
 					targetName.SetModify();
 					targetName = null;
 					mainNodeList.RemoveAt(loopCount);
