@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using System.Globalization;
 
 namespace JalvoRia.Xlsx
 {
@@ -78,7 +79,7 @@ namespace JalvoRia.Xlsx
 			}
 			if (XlsxBaseAttr.IsValid(tint))          {
 				double d; 
-				Double.TryParse(tint.value, out d);
+				Double.TryParse(tint.value, NumberStyles.Float, CultureInfo.InvariantCulture, out d);
 						                             colorDefine.Set_tint(d);
 			}
 		}
@@ -106,7 +107,7 @@ namespace JalvoRia.Xlsx
 			}
 			if ((colorDefine.validFlgs & 16u) != 0) {
 				if (tint == null) tint = new XlsxBaseAttr();
-												 tint.value = String.Format("{0:f17}", colorDefine.tint);
+												 tint.value = String.Format(CultureInfo.InvariantCulture, "{0:f17}", colorDefine.tint);
 												 LearnAttribute("tint", null, tint);
 			}
 		}
