@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Drawing;
 using JalvoRia.Xlsx;
@@ -580,7 +581,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
                         double number = 0.0;
                         if (element.formula1 != null)
                         {
-                            if (double.TryParse(element.formula1.nodeValue, out number))
+                            if (double.TryParse(element.formula1.nodeValue, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
                             {
                                 dataValidation.min = number;
                             }
@@ -591,7 +592,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
                         }
                         if (element.formula2 != null)
                         {
-                            if (double.TryParse(element.formula2.nodeValue, out number))
+                            if (double.TryParse(element.formula2.nodeValue, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
                             {
                                 dataValidation.max = number;
                             }
@@ -661,7 +662,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
                     rule.type = ((XlsxBaseAttr.IsValid(cfRule.type)) ? ST_CfType.GetIndex(cfRule.type.value) : -1);
                     int dxfId = ((XlsxBaseAttr.IsValid(cfRule.dxfId)) ? Convert.ToInt32(cfRule.dxfId.value) : -1);
                     rule.dxf = GetFormatting(dxfId);
-                    rule.stopIfTrue = ((XlsxBaseAttr.IsValid(cfRule.stopIfTrue)) ? Convert.ToInt32(cfRule.stopIfTrue.value) : -1);
+                    rule.stopIfTrue = ((XlsxBaseAttr.IsValid(cfRule.stopIfTrue)) ? (XlsxBaseAttr.IsTrue(cfRule.stopIfTrue) ? 1 : 0) : -1);
                     rule._operator = ((XlsxBaseAttr.IsValid(cfRule._operator)) ? ST_ConditionalFormattingOperatorType.GetIndex(cfRule._operator.value) : -1);
                     rule.priority = ((XlsxBaseAttr.IsValid(cfRule.priority)) ? Convert.ToInt32(cfRule.priority.value) : -1);
                     int cnt = cfRule.mainNodeList.Count;
