@@ -317,10 +317,10 @@ namespace JalvoRia.ExcelCreator.Xlsx
                             l = val.i64Val;
                             break;
                         case XlsxCellValueType.Long:
+                        case XlsxCellValueType.Error:
                             l = val.lVal;
                             break;
                         case XlsxCellValueType.Double:
-                        case XlsxCellValueType.Error:
                             l = Convert.ToInt64(val.dblVal);
                             break;
                         case XlsxCellValueType.String:
@@ -702,6 +702,8 @@ namespace JalvoRia.ExcelCreator.Xlsx
                 if (error != ErrorNo.NO_ERROR)
                     break;
             }
+
+            SetError(error);
         }
 
         /// <summary>
