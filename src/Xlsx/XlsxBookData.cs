@@ -1215,7 +1215,7 @@ namespace JalvoRia.Xlsx
                     CT_c2 node = (CT_c2)this.xlsxCalcChain.calcChain.mainNodeList[i];
                     if (node.internali != sheetIndex)
                     {
-                        break;
+                        continue;
                     }
                     CT_c nodeCell;
                     nodeCell = node.formulaCell;
@@ -2254,7 +2254,7 @@ namespace JalvoRia.Xlsx
                 if (sheetNo >= 0)
                 {
                     refValue.isInvalidSheetName = false;
-                    refValue.sheetNo = sheetNo;
+                    refValue.sheetNo = sheetDataList.IndexOf(searchTable[sheetNo]);
                 }
             }
             return XlsxShared.A1toXYW(addrString, ref refValue.sx, ref refValue.sy, ref refValue.ex, ref refValue.ey, ref refValue.sflg, ref refValue.eflg);
