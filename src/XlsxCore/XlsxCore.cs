@@ -671,7 +671,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
 				char[] tmp = new char[fnkIn.Length];
 				for (i = 2; i < fnkIn.Length; i++)
 				{
-					if (fnkIn[i] == '&' && (fnkIn[i + 1] == 'L' || fnkIn[i + 1] == 'C' || fnkIn[i + 1] == 'R'))
+					if (fnkIn[i] == '&' && i + 1 < fnkIn.Length && (fnkIn[i + 1] == 'L' || fnkIn[i + 1] == 'C' || fnkIn[i + 1] == 'R'))
 					{
 						break;
 					}
@@ -691,7 +691,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
 				char[] tmp = new char[fnkIn.Length];
 				for (i = 2; i < fnkIn.Length; i++)
 				{
-					if (fnkIn[i] == '&' && (fnkIn[i + 1] == 'L' || fnkIn[i + 1] == 'C' || fnkIn[i + 1] == 'R'))
+					if (fnkIn[i] == '&' && i + 1 < fnkIn.Length && (fnkIn[i + 1] == 'L' || fnkIn[i + 1] == 'C' || fnkIn[i + 1] == 'R'))
 					{
 						break;
 					}
@@ -709,7 +709,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
 				char[] tmp = new char[fnkIn.Length];
 				for (i = 2; i < fnkIn.Length; i++)
 				{
-					if (fnkIn[i] == '&' && (fnkIn[i + 1] == 'L' || fnkIn[i + 1] == 'C' || fnkIn[i + 1] == 'R'))
+					if (fnkIn[i] == '&' && i + 1 < fnkIn.Length && (fnkIn[i + 1] == 'L' || fnkIn[i + 1] == 'C' || fnkIn[i + 1] == 'R'))
 					{
 						break;
 					}
