@@ -213,7 +213,7 @@ namespace JalvoRia.Xlsx
                         SetModify();
                     }
                     targetIndex = base.BinarySearch(ctc, SearchMode.FindOnly, this.searchTable);
-                    if (0 > targetIndex)
+                    if (false == deleteMode || 0 > targetIndex)
                     {
                         if (null != entryCell)
                         {
