@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
@@ -280,7 +281,7 @@ namespace JalvoRia.Xlsx
                     }
                     if (XlsxBaseAttr.IsValid(col.width))
                     {
-                        double.TryParse(col.width.value, out colKey.width);
+                        double.TryParse(col.width.value, NumberStyles.Float, CultureInfo.InvariantCulture, out colKey.width);
                     }
                     clipData.colList.Add(colKey);
                 }
@@ -316,9 +317,12 @@ namespace JalvoRia.Xlsx
             {
                 if (clipData.colList[index] != null)
                 {
-                    clipData.colList[index].min = sx + index;
-                    clipData.colList[index].max = sx + index;
+                    int clipX = clipData.colList[index].min;
+                    clipData.colList[index].min = clipX - clipData.sx + sx;
+                    clipData.colList[index].max = clipX - clipData.sx + sx;
                     this.CreateColumn(clipData.colList[index]);
+                    clipData.colList[index].min = clipX;
+                    clipData.colList[index].max = clipX;
                 }
             }
 
@@ -1411,12 +1415,12 @@ namespace JalvoRia.Xlsx
                         }
                         else
                         {
-                            double.TryParse(this.worksheet.sheetFormatPr.defaultRowHeight.value, out rowHeight);
+                            double.TryParse(this.worksheet.sheetFormatPr.defaultRowHeight.value, NumberStyles.Float, CultureInfo.InvariantCulture, out rowHeight);
                         }
                     }
                     else
                     {
-                        double.TryParse(this.worksheet.sheetFormatPr.defaultRowHeight.value, out rowHeight);
+                        double.TryParse(this.worksheet.sheetFormatPr.defaultRowHeight.value, NumberStyles.Float, CultureInfo.InvariantCulture, out rowHeight);
                     }
                     return true;
                 }
@@ -1436,13 +1440,13 @@ namespace JalvoRia.Xlsx
                 }
                 if (XlsxBaseAttr.IsValid(row.ht))
                 {
-                    double.TryParse(row.ht.value, out rowHeight);
+                    double.TryParse(row.ht.value, NumberStyles.Float, CultureInfo.InvariantCulture, out rowHeight);
                     return true;
                 }
                 if (XlsxBaseAttr.IsValid(this.worksheet.sheetFormatPr.zeroHeight)
                     && this.worksheet.sheetFormatPr.zeroHeight.value == "1")
                 {
-                    double.TryParse(this.worksheet.sheetFormatPr.defaultRowHeight.value, out rowHeight);
+                    double.TryParse(this.worksheet.sheetFormatPr.defaultRowHeight.value, NumberStyles.Float, CultureInfo.InvariantCulture, out rowHeight);
                     return true;
                 }
             }
@@ -1467,7 +1471,7 @@ namespace JalvoRia.Xlsx
                     return false;
                 }
                 int isCreate = (this.worksheet.sheetFormatPr.defaultRowHeight.value != null) ? 0 : 1;
-                this.worksheet.sheetFormatPr.defaultRowHeight.value = rowHeight.ToString();
+                this.worksheet.sheetFormatPr.defaultRowHeight.value = rowHeight.ToString(CultureInfo.InvariantCulture);
                 if (isCreate != 0)
                 {
                     this.worksheet.sheetFormatPr.LearnAttribute("defaultRowHeight", null, this.worksheet.sheetFormatPr.defaultRowHeight, false, -1);
@@ -1495,7 +1499,7 @@ namespace JalvoRia.Xlsx
                         colWidth = -1;
                         return false;
                     }
-                    double.TryParse(this.worksheet.sheetFormatPr.defaultColWidth.value, out colWidth);
+                    double.TryParse(this.worksheet.sheetFormatPr.defaultColWidth.value, NumberStyles.Float, CultureInfo.InvariantCulture, out colWidth);
                     return true;
                 }
                 colWidth = -1;
@@ -1524,7 +1528,7 @@ namespace JalvoRia.Xlsx
                     return false;
                 }
                 int isCreate = (this.worksheet.sheetFormatPr.defaultColWidth.value != null) ? 0 : 1;
-                this.worksheet.sheetFormatPr.defaultColWidth.value = colWidth.ToString();
+                this.worksheet.sheetFormatPr.defaultColWidth.value = colWidth.ToString(CultureInfo.InvariantCulture);
                 if (isCreate != 0)
                 {
                     this.worksheet.sheetFormatPr.LearnAttribute("defaultColWidth", null, this.worksheet.sheetFormatPr.defaultColWidth, false, -1);
