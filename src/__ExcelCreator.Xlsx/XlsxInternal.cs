@@ -1221,6 +1221,10 @@ namespace JalvoRia.Xlsx
             }
 
             string addPath = System.IO.Path.GetDirectoryName(newName) + '/';
+            if (addPath == "/")
+            {
+                addPath = "";
+            }
             string addName = System.IO.Path.GetFileName(newName);
 
             //ディレクトリを上がって行く場合
