@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 
 
@@ -115,23 +116,23 @@ namespace JalvoRia.Xlsx
 				}
 				if (XlsxBaseAttr.IsValid(gradientFill.left))
                 {
-					double.TryParse(gradientFill.left.value, out fillKey.attr.left);
+					double.TryParse(gradientFill.left.value, NumberStyles.Float, CultureInfo.InvariantCulture, out fillKey.attr.left);
 				}
 				if (XlsxBaseAttr.IsValid(gradientFill.right))
                 {
-					double.TryParse(gradientFill.right.value, out fillKey.attr.right);
+					double.TryParse(gradientFill.right.value, NumberStyles.Float, CultureInfo.InvariantCulture, out fillKey.attr.right);
 				}
 				if (XlsxBaseAttr.IsValid(gradientFill.top))
                 {
-					double.TryParse(gradientFill.top.value, out fillKey.attr.top);
+					double.TryParse(gradientFill.top.value, NumberStyles.Float, CultureInfo.InvariantCulture, out fillKey.attr.top);
 				}
 				if (XlsxBaseAttr.IsValid(gradientFill.bottom))
                 {
-					double.TryParse(gradientFill.bottom.value, out fillKey.attr.bottom);
+					double.TryParse(gradientFill.bottom.value, NumberStyles.Float, CultureInfo.InvariantCulture, out fillKey.attr.bottom);
 				}
 				if (XlsxBaseAttr.IsValid(gradientFill.degree))
                 {
-					double.TryParse( gradientFill.degree.value, out fillKey.attr.degree );
+					double.TryParse( gradientFill.degree.value, NumberStyles.Float, CultureInfo.InvariantCulture, out fillKey.attr.degree );
 				}
 			}
 			return true;
@@ -204,7 +205,7 @@ namespace JalvoRia.Xlsx
 				ret.type.value = ST_GradientType.GetName(fillDefine.gradientFillType);
 				ret.LearnAttribute("type", null, ret.type, false);
 				
-				s = fillDefine.left.ToString("f9");
+				s = fillDefine.left.ToString("f9", CultureInfo.InvariantCulture);
 				if (ret.left == null )
                 {
 					ret.left = new XlsxBaseAttr();
@@ -212,7 +213,7 @@ namespace JalvoRia.Xlsx
 				ret.left.value = s;
 				ret.LearnAttribute("left", null, ret.left, false);
 				
-				s = fillDefine.right.ToString("f9");
+				s = fillDefine.right.ToString("f9", CultureInfo.InvariantCulture);
 				if (ret.right == null )
                 {
 					ret.right = new XlsxBaseAttr();
@@ -220,7 +221,7 @@ namespace JalvoRia.Xlsx
 				ret.right.value = s;
 				ret.LearnAttribute("right", null, ret.right, false);
 				
-				s = fillDefine.top.ToString("f9");
+				s = fillDefine.top.ToString("f9", CultureInfo.InvariantCulture);
 				if (ret.top == null )
                 {
 					ret.top = new XlsxBaseAttr();
@@ -228,7 +229,7 @@ namespace JalvoRia.Xlsx
 				ret.top.value = s;
 				ret.LearnAttribute("top", null, ret.top, false);
 				
-				s = fillDefine.bottom.ToString("f9");
+				s = fillDefine.bottom.ToString("f9", CultureInfo.InvariantCulture);
 				if (ret.bottom == null )
                 {
 					ret.bottom = new XlsxBaseAttr();
@@ -238,7 +239,7 @@ namespace JalvoRia.Xlsx
 				
 				if (fillDefine.degree != 0)
                 {
-					s = fillDefine.degree.ToString("f9");
+					s = fillDefine.degree.ToString("f9", CultureInfo.InvariantCulture);
 					if (ret.degree == null )
                     {
 						ret.degree = new XlsxBaseAttr();
