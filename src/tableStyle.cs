@@ -47,6 +47,20 @@ namespace JalvoRia.Xlsx
                 }
                 reader.MoveToElement();
             }
+            if (!reader.IsEmptyElement)
+            {
+                while (reader.Read())
+                {
+                    if (reader.NodeType == XmlNodeType.EndElement)
+                    {
+                        break;
+                    }
+                    if (reader.NodeType == XmlNodeType.Element)
+                    {
+                        AppendDefaultNodeList(reader, null);
+                    }
+                }
+            }
             return true;
         }
     }
