@@ -31,7 +31,7 @@ namespace JalvoRia.Xlsx
             {
                 if (disposing)
                 {
-                    styleSheet.Dispose();
+                    styleSheet?.Dispose();
                     styleSheet = null;
                 }
                 disposed = true;
