@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace JalvoRia.Xlsx
@@ -142,7 +143,7 @@ namespace JalvoRia.Xlsx
                         col.width = new XlsxBaseAttr();
                         col.LearnAttribute("width", null, col.width);
                     }
-                    col.width.value = columnKey.width.ToString();
+                    col.width.value = columnKey.width.ToString(CultureInfo.InvariantCulture);
                     if (col.customWidth == null)
                     {
                         col.customWidth = new XlsxBaseAttr();
