@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text;
 using JalvoRia.Xlsx;
@@ -346,7 +347,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
                     if (XlsxBaseAttr.IsValid(xlsxCol.hidden)) // non-display -> 0
                         tmp = 0;
                     else
-                        tmp = (Int32)(double.Parse(xlsxCol.width.value) * 256);
+                        tmp = (Int32)(double.Parse(xlsxCol.width.value, CultureInfo.InvariantCulture) * 256);
 
                     for (int tmpCol = xlsxCol.internalMin; tmpCol <= xlsxCol.internalMax; tmpCol++)
                     {
@@ -407,7 +408,7 @@ namespace JalvoRia.ExcelCreator.Xlsx
                         }
                         else
                         {
-                            rowHeight[row1.ry] = (Int32)((double.Parse(row1.ht.value) * 100));
+                            rowHeight[row1.ry] = (Int32)((double.Parse(row1.ht.value, CultureInfo.InvariantCulture) * 100));
                         }
                     }
                 }
