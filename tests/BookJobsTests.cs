@@ -81,6 +81,9 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 w.Write(Regex.Replace(xml, pattern, replacement));
         }
 
+        const string TableStyles = "<tableStyle name=\"Mine\" pivot=\"0\" count=\"1\"><tableStyleElement type=\"wholeTable\" /></tableStyle>"
+            + "<tableStyle name=\"Other\" pivot=\"0\" count=\"0\" />";
+
         [Fact]
         public void TemplateFromAnotherProgramOpensAndTakesNewRows()
         {
@@ -91,6 +94,10 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Patch(zip, "xl/styles.xml", "(<cellXfs[^>]*><xf )([^>]*?)\\s*/>",
                     "$1applyAlignment=\"true\" applyProtection=\"true\" $2><alignment wrapText=\"false\"/><protection locked=\"true\"/></xf>");
                 Patch(zip, "xl/worksheets/sheet1.xml", "<sheetFormatPr[^>]*>", "");
+                // a table style with its elements; conditional formats on a sheet without the optional pageMargins
+                Patch(zip, "xl/styles.xml", "<tableStyles count=\"0\" ([^/]*)/>", "<tableStyles count=\"2\" $1>" + TableStyles + "</tableStyles>");
+                Patch(zip, "xl/worksheets/sheet1.xml", "<pageMargins[^>]*>",
+                    "<conditionalFormatting sqref=\"A1\"><cfRule type=\"cellIs\" priority=\"1\" operator=\"greaterThan\"><formula>0</formula></cfRule></conditionalFormatting>");
             }
             using (XlsxCore x = new XlsxCore(Books.Key))
             {
@@ -103,11 +110,16 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
             Assert.Equal("new row", Read(outPath, "A2"));
             using (ZipArchive zip = ZipFile.OpenRead(outPath))
             using (StreamReader r = new StreamReader(zip.GetEntry("xl/styles.xml").Open()))
-                Assert.DoesNotContain("wrapText=\"1\"", r.ReadToEnd());
+            {
+                string styles = r.ReadToEnd();
+                Assert.DoesNotContain("wrapText=\"1\"", styles);
+                Assert.Contains(TableStyles, styles);
+            }
             using (XlsxCore x = new XlsxCore(Books.Key))
             {
                 x.ReadBook(outPath);
                 Assert.True(x.Cell("A1").Locked);
+                Assert.Equal(1, x.GetConditionalFormattingCount());
             }
         }
 

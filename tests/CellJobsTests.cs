@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -194,6 +195,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 x.Cell("C1:D1").ColWidth = 5.5;
                 x.Cell("A2").RowHeight = 30;
                 x.Cell("A3:A4").RowHeight = 12.75;
+                x.Cell("F1,H1").ColWidth = 8;
                 x.Cell("E1").FontStyle = FontStyle.Bold;
                 int attr = x.Cell("E1").AttrNo;
                 Assert.Equal(ErrorNo.NONE, x.ErrorNo);
@@ -215,6 +217,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal(20, x.Cell("B5").ColWidth);
                 Assert.Equal(20, x.GetColWidth(1));
                 Assert.Equal(5.5, x.GetColWidth(3));
+                Assert.Equal(8, x.GetColWidth(7));
                 Assert.Equal(30, x.Cell("C2").RowHeight);
                 Assert.Equal(30, x.GetRowHeight(1));
                 Assert.Equal(12.75, x.GetRowHeight(3));
@@ -234,6 +237,40 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal(0, x.OpenBook(Books.NewPath(), path));
                 x.Cell("B7").Long = 1;
                 Assert.Equal(attr, x.Cell("B7").AttrNo);
+                x.CloseBook(false);
+            }
+        }
+
+        [Fact]
+        public void BookWrittenUnderACommaDecimalCultureReadsBackTheSameNumbers()
+        {
+            // the file holds numbers with a dot, whatever the caller's culture
+            CultureInfo callers = CultureInfo.CurrentCulture;
+            CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            string path = Books.NewPath();
+            try
+            {
+                CultureInfo.CurrentCulture = comma;
+                using (XlsxCore x = NewBook(path))
+                {
+                    x.Cell("A1").Double = 1.5;
+                    x.Cell("B1").ColWidth = 10.5;
+                    x.Cell("A2").RowHeight = 20.25;
+                    x.CloseBook(true);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = callers;
+            }
+            using (XlsxCore x = new XlsxCore(Books.Key))
+            {
+                Assert.Equal(0, x.ReadBook(path));
+                Assert.Equal(1.5, x.Cell("A1").Double);
+                Assert.Equal(10.5, x.GetColWidth(1));
+                Assert.Equal(20.25, x.GetRowHeight(1));
                 x.CloseBook(false);
             }
         }

@@ -42,6 +42,10 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 x.PrintArea(0, 0, 3, 9);
                 x.PrintTitle(0, 1, 0, 1);
                 x.Cell("C5").Break = true;
+                x.SheetNo = 1;
+                x.Header("", "", "Smith &");
+                x.Header("L", null, null);                  // keeps the right section that ends in '&'
+                x.SheetNo = 0;
                 Assert.Equal(ErrorNo.NONE, x.ErrorNo);
                 x.CloseBook(true);
                 Assert.Equal(ErrorNo.NONE, x.ErrorNo);
@@ -72,6 +76,8 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Equal(new[] { 2, 4 }, new[] { vBreak[0], hBreak[0] });
                 x.SheetNo = 1;
                 Assert.Null(x.GetPrintArea());                          // the print area is the first sheet's only
+                x.GetHeaderFooter2(ref h, ref f);
+                Assert.Equal("&LL&RSmith &", h);
                 Assert.Equal(ErrorNo.NONE, x.ErrorNo);
                 x.CloseBook(false);
             }
