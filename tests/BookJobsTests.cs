@@ -7,7 +7,7 @@ using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
 {
-    /// <summary>J2 templates, J4 reading back, J5 several books, J6 addressing, and the error paths they rest on.</summary>
+    /// <summary>Templates, reading back, several books at once, addressing, and the error paths they rest on.</summary>
     public class BookJobsTests
     {
         static string Template()
@@ -34,7 +34,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J2_OpenTemplateFromFileBytesAndStreamSavesUnderAnotherName()
+        public void OpenTemplateFromFileBytesAndStreamSavesUnderAnotherName()
         {
             string tpl = Template();
             byte[] bytes = File.ReadAllBytes(tpl);
@@ -166,7 +166,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J4_ReadBookReadsBackEachKindOfValue()
+        public void ReadBookReadsBackEachKindOfValue()
         {
             string path = Books.NewPath();
             using (XlsxCore x = new XlsxCore(Books.Key))
@@ -213,7 +213,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J5_TwoBooksOpenAtOnceEachSavedWithItsOwnContent()
+        public void TwoBooksOpenAtOnceEachSavedWithItsOwnContent()
         {
             string a = Books.NewPath(), b = Books.NewPath();
             object infoA, infoB;
@@ -239,7 +239,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J6_CellsAndRangesAreAddressedByPosNameAndOffset()
+        public void CellsAndRangesAreAddressedByPosNameAndOffset()
         {
             string path = Books.NewPath();
             using (XlsxCore x = new XlsxCore(Books.Key))

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
 {
-    /// <summary>J7 write values and formulas, J8 format cells, J9 column widths and row heights.</summary>
+    /// <summary>Writing values and formulas, formatting cells, column widths and row heights.</summary>
     public class CellJobsTests
     {
         static XlsxCore NewBook(string path)
@@ -21,7 +21,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J7_WritesEveryValueAndFormula()
+        public void WritesEveryValueAndFormula()
         {
             string path = Books.NewPath();
             using (XlsxCore x = NewBook(path))
@@ -101,7 +101,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J8_FormatsCellsInTheSavedStyles()
+        public void FormatsCellsInTheSavedStyles()
         {
             string path = Books.NewPath();
             using (XlsxCore x = NewBook(path))
@@ -186,7 +186,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J9_ColumnWidthsAndRowHeightsAreSavedAndReadBack()
+        public void ColumnWidthsAndRowHeightsAreSavedAndReadBack()
         {
             string path = Books.NewPath();
             using (XlsxCore x = NewBook(path))

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
 {
-    /// <summary>J1: create a book, write to it and save it, to a file or a Stream.</summary>
+    /// <summary>Create a book, write to it and save it, to a file or a Stream.</summary>
     public class CoreTests
     {
         static void WriteValues(XlsxCore x)

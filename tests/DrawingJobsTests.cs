@@ -6,7 +6,7 @@ using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
 {
-    /// <summary>J15: pictures and shapes.</summary>
+    /// <summary>Pictures and shapes.</summary>
     public class DrawingJobsTests
     {
         // 1x1 の赤い PNG
@@ -14,7 +14,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==");
 
         [Fact]
-        public void J15_PicturesAndShapes()
+        public void PicturesAndShapes()
         {
             string path = Books.NewPath();
             string png = Books.NewPath(".png");

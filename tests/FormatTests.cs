@@ -3,7 +3,7 @@ using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
 {
-    /// <summary>J4: FormatCellData shows a cell's value as its number format does (JalvoRia.ExcelCreator.Format).</summary>
+    /// <summary>FormatCellData shows a cell's value as its number format does (JalvoRia.ExcelCreator.Format).</summary>
     public class FormatTests
     {
         static string Show(XlsxCore x, double value, string format, int formatNo, bool formatMode, out int color, out bool isDateTime)

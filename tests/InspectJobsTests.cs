@@ -7,7 +7,7 @@ using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
 {
-    /// <summary>J16: inspect a book's formats and rules.</summary>
+    /// <summary>Inspect a book's formats and rules.</summary>
     public class InspectJobsTests
     {
         // XlsxCore に書き込み機能のない部品 (入力規則、条件付き書式、ハイパーリンク、パレット) をブックに書き足す
@@ -61,7 +61,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J16_InspectFormatsAndRules()
+        public void InspectFormatsAndRules()
         {
             string path = Books.NewPath();
             int xfno;

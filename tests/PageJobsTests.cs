@@ -8,7 +8,7 @@ using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
 {
-    /// <summary>J12 (page setup and printing settings) and J17 (book-wide settings and ErrorNo).</summary>
+    /// <summary>Page setup and printing settings, and book-wide settings and ErrorNo.</summary>
     public class PageJobsTests
     {
         static string Part(string path, string name)
@@ -21,7 +21,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J12_PageSetupIsSavedAndReadBack()
+        public void PageSetupIsSavedAndReadBack()
         {
             string path = Books.NewPath();
             using (XlsxCore x = new XlsxCore(Books.Key))
@@ -128,7 +128,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J17_BookWideSettings()
+        public void BookWideSettings()
         {
             string path = Books.NewPath();
             string temp = Path.Combine(Path.GetDirectoryName(path), Guid.NewGuid().ToString("N"));

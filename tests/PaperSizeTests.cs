@@ -5,7 +5,7 @@ using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
 {
-    /// <summary>J12: paper size, through the stand-in printer of stubs/ (Letter 1, A4 9, A3 8, B4 12, B5 13).</summary>
+    /// <summary>Paper size, through the stand-in printer of stubs/ (Letter 1, A4 9, A3 8, B4 12, B5 13).</summary>
     public class PaperSizeTests
     {
         /// <summary>Sets a paper on a new book's first sheet and saves it; gives the saved file.</summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace JalvoRia.ExcelCreator.Xlsx.Tests
 {
-    /// <summary>J10 sheets, J11 rows/columns/blocks, J13 template variable names, J14 defined names, and their error paths.</summary>
+    /// <summary>Sheets, rows/columns/blocks, template variable names, defined names, and their error paths.</summary>
     public class SheetJobsTests
     {
         /// <summary>A template book written through XlsxCore; parts XlsxCore has no writer for are then patched in.</summary>
@@ -54,7 +54,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J10_ManageSheets()
+        public void ManageSheets()
         {
             // Sheet2 is hidden, protected and hides zeros
             string template = Template(2, x => x.Cell("A1").Str = "first",
@@ -104,7 +104,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J11_RowsColumnsAndBlocksFollow()
+        public void RowsColumnsAndBlocksFollow()
         {
             // Sheet2 holds a table T over A1:A3
             string template = Template(2, x => { x.SheetNo = 1; x.Cell("A1").Str = "Head"; },
@@ -176,7 +176,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J13_TemplateVariableNames()
+        public void TemplateVariableNames()
         {
             string template = Template(1, x =>
             {
@@ -228,7 +228,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
         }
 
         [Fact]
-        public void J14_DefinedNames()
+        public void DefinedNames()
         {
             string template = Template(2, x => x.Cell("A1").Long = 1, "xl/workbook.xml", "</sheets>",
                 "</sheets><definedNames><definedName name=\"Data\">Sheet1!$A$1:$B$2</definedName><definedName name=\"Multi\">Sheet1!$A$1,Sheet1!$C$3:$D$4</definedName>"
