@@ -484,7 +484,7 @@ namespace JalvoRia.Xlsx
             while (mainSrcIndex < c)
             {
                 CT_c cell = (CT_c)this.mainNodeList[mainSrcIndex];
-                if (cell.rx + count > 16383)
+                if (cell.rx + count > XlsxShared.XLSX_MAX_COLUMN)
                 {
                     removeIndex = mainSrcIndex;
                     removeCount = c - mainSrcIndex;

@@ -246,8 +246,8 @@ namespace JalvoRia.Xlsx
 
 		private bool CheckPoint(int sx, int sy)
 		{
-			if(sx > 16383) { return false; }
-			if(sy > 1048575) { return false; }
+			if(sx > XlsxShared.XLSX_MAX_COLUMN) { return false; }
+			if(sy > XlsxShared.XLSX_MAX_ROW) { return false; }
 			if(sx < 0 || sy < 0) { return false; }
 			return true;
 		}
@@ -411,7 +411,7 @@ namespace JalvoRia.Xlsx
 		internal bool ColumnDelete(int rx, int count, bool condense)
 		{
 			CT_worksheet worksheet = (CT_worksheet)parent;
-			((CT_worksheet)parent).xlsxBookData.CalcChainClear((CT_worksheet)parent, rx, 0, rx + count - 1, 1048575);
+			((CT_worksheet)parent).xlsxBookData.CalcChainClear((CT_worksheet)parent, rx, 0, rx + count - 1, XlsxShared.XLSX_MAX_ROW);
 
 			if(condense)	{
 			((CT_worksheet)parent).xlsxBookData.CalcChainChangeAddress(rx, 0, count, 0, -count, 0, worksheet); 
@@ -479,7 +479,7 @@ namespace JalvoRia.Xlsx
 			for( ; rc < cnt ; rc ++)
 			{
 				CT_row rowx = (CT_row)this.mainNodeList[rc];
-				if(rowx.ry + count > 1048575)
+				if(rowx.ry + count > XlsxShared.XLSX_MAX_ROW)
 				{
 					sIndex = rc;
 					delcnt = cnt - rc;
@@ -519,7 +519,7 @@ namespace JalvoRia.Xlsx
 		{
 			CT_worksheet worksheet = (CT_worksheet)parent;
 			worksheet.xlsxSheetData.BlockClear(0, ry, 16383, count);
-			((CT_worksheet)parent).xlsxBookData.CalcChainClear((CT_worksheet)parent, 0, ry, 16383, ry + count - 1);
+			((CT_worksheet)parent).xlsxBookData.CalcChainClear((CT_worksheet)parent, 0, ry, XlsxShared.XLSX_MAX_COLUMN, ry + count - 1);
 			if(condense)	{
 			((CT_worksheet)parent).xlsxBookData.CalcChainChangeAddress(0, ry, 0, count, 0, -count, worksheet);
 			if(((CT_worksheet)parent).xlsxBookData.workbook.definedNames != null) {
@@ -610,7 +610,7 @@ namespace JalvoRia.Xlsx
 		internal bool SetRowHeight(int sy, double rowHeight)
 		{
 			if(rowHeight < 0) { return false; }
-			if(sy < 0 || sy > 1048575) { return false; }
+			if(sy < 0 || sy > XlsxShared.XLSX_MAX_ROW) { return false; }
 			CT_row row = SelectRow(sy, true);
 			if(row == null) { return false; }
 			if(rowHeight == 0)

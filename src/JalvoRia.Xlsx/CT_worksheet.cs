@@ -355,7 +355,7 @@ namespace JalvoRia.Xlsx
 				return false;
 
 			//列番号はxlsのバイナリ形式で決められたものなので、それに従う。
-			if (sx < 0 || sx > 16383)
+			if (sx < 0 || sx > XlsxShared.XLSX_MAX_COLUMN)
 				return false;
 
 			ColumnKey newColumnKey = new ColumnKey();

@@ -1658,7 +1658,7 @@ namespace JalvoRia.Xlsx
                         workbook.definedNames.DeleteSheet(xlsxSheetPos);
                     }
                 }
-                this.CalcChainClear(sheetData.worksheet, 0, 0, 16383, 1048575);
+                this.CalcChainClear(sheetData.worksheet, 0, 0, XlsxShared.XLSX_MAX_COLUMN, XlsxShared.XLSX_MAX_ROW);
                 this.RemoveOverride(sheetData.xmlsEntry.fullName);
                 this.workbook.workbookRelationships.RemoveChild(sheetData.myOwnRelationship);
                 if (sheetData.xlsxDrawing != null && sheetData.xlsxDrawing.relsXmlsEntry != null 

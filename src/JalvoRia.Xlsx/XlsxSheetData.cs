@@ -173,7 +173,7 @@ namespace JalvoRia.Xlsx
                 return false;
             }
             int ey = sy + count - 1;
-            if (ey > 1048575)
+            if (ey > XlsxShared.XLSX_MAX_ROW)
             {
                 return false;
             }
@@ -619,7 +619,7 @@ namespace JalvoRia.Xlsx
             int ex = sx + xCount - 1;
             int ey = sy + yCount - 1;
 
-            if (ex > 16383 || ey > 1048575)
+            if (ex > XlsxShared.XLSX_MAX_COLUMN || ey > XlsxShared.XLSX_MAX_ROW)
             {
                 return false;
             }
@@ -730,7 +730,7 @@ namespace JalvoRia.Xlsx
             int ex = sx + xCount - 1;
             int ey = sy + yCount - 1;
 
-            if (ex > 16383 || ey > 1048575)
+            if (ex > XlsxShared.XLSX_MAX_COLUMN || ey > XlsxShared.XLSX_MAX_ROW)
             {
                 return false;
             }
@@ -788,11 +788,11 @@ namespace JalvoRia.Xlsx
             {
                 return false;
             }
-            if (sx + cd.xcnt - 1 > 16383)
+            if (sx + cd.xcnt - 1 > XlsxShared.XLSX_MAX_COLUMN)
             {
                 return false;
             }
-            if (sy + cd.ycnt - 1 > 1048575)
+            if (sy + cd.ycnt - 1 > XlsxShared.XLSX_MAX_ROW)
             {
                 return false;
             }

@@ -10,9 +10,6 @@ namespace JalvoRia.Xlsx
     /// </summary>
     internal class CT_cols : XlsxBase
     {
-        /// <summary>最終列(0始まり)</summary>
-        private const int DEF_MaxColumn = 16383;
-
         public CT_cols()
         {
             Init();
@@ -100,7 +97,7 @@ namespace JalvoRia.Xlsx
         {
             int min = columnKey.min;
             int max = columnKey.max;
-            if (min < 0 || max < min || max > DEF_MaxColumn)
+            if (min < 0 || max < min || max > XlsxShared.XLSX_MAX_COLUMN)
             {
                 return null;
             }
@@ -183,12 +180,12 @@ namespace JalvoRia.Xlsx
                 {
                     continue;
                 }
-                if (col.internalMin + count > DEF_MaxColumn)
+                if (col.internalMin + count > XlsxShared.XLSX_MAX_COLUMN)
                 {
                     RemoveChild(i);
                     continue;
                 }
-                SetColumnRange(col, col.internalMin + count, Math.Min(col.internalMax + count, DEF_MaxColumn));
+                SetColumnRange(col, col.internalMin + count, Math.Min(col.internalMax + count, XlsxShared.XLSX_MAX_COLUMN));
             }
             SetModify();
             return true;
