@@ -69,9 +69,7 @@ namespace JalvoRia.Xlsx
         {
             foreach (KeyValuePair<XlsxStr, int> pair in sortedDictionary)
             {
-                XlsxStr item = new XlsxStr();
-                item = (XlsxStr)pair.Key;
-                mainNodeList.Add(item);
+                mainNodeList.Add(pair.Key);
             }
             mainNodeList.Sort(new XlsxStrComparer2());
         }

@@ -30,9 +30,7 @@ namespace JalvoRia.Xlsx
             int Cnt = s.gd.Count;
             for (int idx = 0; idx < Cnt; idx++)
             {
-                XlsxDrawAvLst_gd gdWk = new XlsxDrawAvLst_gd();
-                gdWk = s.gd[idx];
-                this.gd.Add(gdWk);
+                this.gd.Add(s.gd[idx]);
             }
             return this;
         }

@@ -39,9 +39,7 @@ namespace JalvoRia.Xlsx
             int Cnt = s.gsLst.Count;
             for (int idx = 0; idx < Cnt; idx++)
             {
-                XlsxDrawGradFillGs gsWk = new XlsxDrawGradFillGs();
-                gsWk = s.gsLst[idx];
-                this.gsLst.Add(gsWk);
+                this.gsLst.Add(s.gsLst[idx]);
             }
             this.flip = s.flip;
             this.path = s.path;

@@ -48,9 +48,7 @@ namespace JalvoRia.Xlsx
             int Cnt = s.rs.Count;
             for (int idx = 0; idx < Cnt; idx++)
             {
-                XlsxDrawTxBody_r rWk = new XlsxDrawTxBody_r();
-                rWk = s.rs[idx];
-                this.rs.Add(rWk);
+                this.rs.Add(s.rs[idx]);
             }
             this.pPr_algn = s.pPr_algn;
             return this;
@@ -90,9 +88,7 @@ namespace JalvoRia.Xlsx
             int Cnt = s.ps.Count;
             for (int idx = 0; idx < Cnt; idx++)
             {
-                XlsxDrawTxBody_p pWk;
-                pWk = s.ps[idx];
-                this.ps.Add(pWk);
+                this.ps.Add(s.ps[idx]);
             }
             this.wrap = s.wrap;
             this.rtlCol = s.rtlCol;

@@ -270,8 +270,7 @@ namespace JalvoRia.Xlsx
 			}
 
 			//部品コピー
-			XlsxDrawValue pDrawValue = new XlsxDrawValue();
-			pDrawValue = drawValue;
+			XlsxDrawValue pDrawValue = drawValue;
 			pDrawValue.to = orgDrawValue.to;
 			pDrawValue.from = orgDrawValue.from;
 			pDrawValue.GroupLevelNo = groupLevel;
