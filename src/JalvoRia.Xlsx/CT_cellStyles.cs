@@ -131,7 +131,7 @@ namespace JalvoRia.Xlsx
 
                 for (int i = 0; i < nCount; i++)
                 {
-                    CT_cellStyle childTag = (CT_cellStyle)(object)(this.mainNodeList[i]);
+                    CT_cellStyle childTag = (CT_cellStyle)(this.mainNodeList[i]);
                     childTag.orgTblNo = i;
                     this.SortedAddChild(childTag, this.searchTable);
                     if (this.maxCellStyleId < childTag.internalxfId)
@@ -148,7 +148,7 @@ namespace JalvoRia.Xlsx
             int idx = this.BinarySearch(key, SearchMode.FindOnly, this.searchTable);
             if (idx >= 0)
             {
-                return ((CT_cellStyle)(object)searchTable[idx]).orgTblNo;
+                return ((CT_cellStyle)searchTable[idx]).orgTblNo;
             }
 
             CT_cellStyle newTag = new CT_cellStyle();
@@ -205,8 +205,8 @@ namespace JalvoRia.Xlsx
 		// Returns 0 for equal, a positive value when item1 is greater (or has an empty name), a negative value when item2 is greater.
 		internal override int ChildCompare(XlsxBase item1, XlsxBase item2)
 		{
-            CT_cellStyle cellStyle1 = (CT_cellStyle)(object)item1;
-            CT_cellStyle cellStyle2 = (CT_cellStyle)(object)item2;
+            CT_cellStyle cellStyle1 = (CT_cellStyle)item1;
+            CT_cellStyle cellStyle2 = (CT_cellStyle)item2;
             if (cellStyle1.cellStyleKey.name.Length <= 0)
                 return 1;
             return string.Compare(cellStyle1.cellStyleKey.name,cellStyle2.cellStyleKey.name);

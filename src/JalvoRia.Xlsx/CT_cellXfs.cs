@@ -192,7 +192,7 @@ namespace JalvoRia.Xlsx
             int idx = this.BinarySearch(key, SearchMode.FindOnly, this.searchTable);
             if (idx >= 0)
             {
-                return ((CT_xf)(object)searchTable[idx]).orgTblNo;
+                return ((CT_xf)searchTable[idx]).orgTblNo;
             }
             key.KeyToTag();
             key.orgTblNo = nCount;
@@ -206,8 +206,8 @@ namespace JalvoRia.Xlsx
 		// 0 at the same time, greater item1 is 1, item2 is large, -1 returns the element.
 		internal override int ChildCompare(XlsxBase item1, XlsxBase item2)
 		{
-            CT_xf xf1 = (CT_xf)(object)item1;
-            CT_xf xf2 = (CT_xf)(object)item2;
+            CT_xf xf1 = (CT_xf)item1;
+            CT_xf xf2 = (CT_xf)item2;
             int i;
             XFKey xfKey1 = xf1.xfKey;
             XFKey xfKey2 = xf2.xfKey;
