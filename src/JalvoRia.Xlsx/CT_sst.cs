@@ -56,7 +56,7 @@ namespace JalvoRia.Xlsx
             int index = sortedDictionary.Count;
             if (sortedDictionary.ContainsKey(s))
             {
-                return (int)sortedDictionary[s];
+                return sortedDictionary[s];
             }
             index = sortedDictionary.Count;
             s.orgTblNo = (uint)index;
@@ -71,7 +71,7 @@ namespace JalvoRia.Xlsx
             {
                 mainNodeList.Add(pair.Key);
             }
-            mainNodeList.Sort(new XlsxStrComparer2());
+            mainNodeList.Sort(new XlsxStrIndexComparer());
         }
     }
 
@@ -93,7 +93,7 @@ namespace JalvoRia.Xlsx
         }
     }
     /// <summary> XlsxStr Comparer </summary>
-    internal class XlsxStrComparer2 : IComparer<XlsxStr>
+    internal class XlsxStrIndexComparer : IComparer<XlsxStr>
     {
         /// <summary> XlsxStr Comparer</summary>
         /// <param name="item1"></param>
