@@ -1147,14 +1147,11 @@ namespace JalvoRia.ExcelCreator.Xlsx
                     if(xlsxCellValue.valueType == XlsxCellValueType.Int64){
                         retLong = Convert.ToInt32(xlsxCellValue.i64Val);
                     }
-                    else if(xlsxCellValue.valueType == XlsxCellValueType.Long){
+                    else if(xlsxCellValue.valueType == XlsxCellValueType.Long||  xlsxCellValue.valueType == XlsxCellValueType.Error){
                         retLong = xlsxCellValue.lVal;
                     }
                     else if(xlsxCellValue.valueType == XlsxCellValueType.Double){
                         retLong = Convert.ToInt32(xlsxCellValue.dblVal);
-                    }
-                    else if(xlsxCellValue.valueType == XlsxCellValueType.Error){
-                        retLong = xlsxCellValue.lVal;
                     }
                     else if(xlsxCellValue.valueType == XlsxCellValueType.String){
                         retLong = Convert.ToInt32(xlsxCellValue.s);
