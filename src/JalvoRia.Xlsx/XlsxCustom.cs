@@ -30,7 +30,7 @@ namespace JalvoRia.Xlsx
             {
                 if (disposing)
                 {
-                    if (Properties != null) Properties.Dispose();
+                    Properties?.Dispose();
                     Properties = null;
                 }
                 disposed = true;
