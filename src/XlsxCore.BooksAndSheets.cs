@@ -273,7 +273,8 @@ namespace JalvoRia.ExcelCreator.Xlsx
             long oldpos = templateStream.Position;
 
             byte[] bytes = new byte[templateStream.Length];
-            templateStream.Read(bytes, 0, (int)templateStream.Length);
+            templateStream.Seek(0, SeekOrigin.Begin);
+            templateStream.ReadExactly(bytes, 0, (int)templateStream.Length);
 
             templateStream.Seek(oldpos, SeekOrigin.Begin);
 
@@ -373,7 +374,8 @@ namespace JalvoRia.ExcelCreator.Xlsx
             long oldpos = templateStream.Position;
 
             byte[] bytes = new byte[templateStream.Length];
-            templateStream.Read(bytes, 0, (int)templateStream.Length);
+            templateStream.Seek(0, SeekOrigin.Begin);
+            templateStream.ReadExactly(bytes, 0, (int)templateStream.Length);
 
             templateStream.Seek(oldpos, SeekOrigin.Begin);
 
@@ -471,7 +473,8 @@ namespace JalvoRia.ExcelCreator.Xlsx
             long oldpos = templateStream.Position;
 
             byte[] bytes = new byte[templateStream.Length];
-            templateStream.Read(bytes, 0, (int)templateStream.Length);
+            templateStream.Seek(0, SeekOrigin.Begin);
+            templateStream.ReadExactly(bytes, 0, (int)templateStream.Length);
 
             templateStream.Seek(oldpos, SeekOrigin.Begin);
 
@@ -572,7 +575,8 @@ namespace JalvoRia.ExcelCreator.Xlsx
             long oldpos = templateStream.Position;
 
             byte[] bytes = new byte[templateStream.Length];
-            templateStream.Read(bytes, 0, (int)templateStream.Length);
+            templateStream.Seek(0, SeekOrigin.Begin);
+            templateStream.ReadExactly(bytes, 0, (int)templateStream.Length);
 
             templateStream.Seek(oldpos, SeekOrigin.Begin);
 

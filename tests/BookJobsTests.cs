@@ -48,6 +48,7 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 (x, o, ms) => x.OpenBookEmbed(ms, new MemoryStream(bytes)),
                 (x, o, ms) => x.OpenBookEmbedEx(o, new MemoryStream(bytes), out info),
                 (x, o, ms) => x.OpenBookEmbedEx(ms, bytes, out info),
+                (x, o, ms) => { MemoryStream written = new MemoryStream(); written.Write(bytes, 0, bytes.Length); return x.OpenBookEmbed(o, written); },
             };
             foreach (var open in opens)
             {
