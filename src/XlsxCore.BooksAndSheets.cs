@@ -724,13 +724,13 @@ namespace JalvoRia.ExcelCreator.Xlsx
                 return;
             }
 
+            if (deleteCount <= 0) deleteCount = 1;
+
             if (sheetCount == deleteCount || sheetNo + deleteCount > sheetCount)
             {
                 SetError(ErrorNo.SHEETSET_BAD_STYLE);      // <10>
                 return;
             }
-
-            if (deleteCount <= 0) deleteCount = 1;
 
             deleteCount = Math.Min(sheetCount - sheetNo, deleteCount);
 

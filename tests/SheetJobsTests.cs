@@ -284,6 +284,10 @@ namespace JalvoRia.ExcelCreator.Xlsx.Tests
                 Assert.Null(x.GetVarNames(2));
                 Assert.Equal(ErrorNo.NULL_SHEET_DATA, x.ErrorNo);
                 Assert.Equal(2, x.SheetCount);
+                x.DeleteSheet(1, 1);
+                x.DeleteSheet(0, 0);        // the only sheet left
+                Assert.Equal(ErrorNo.SHEETSET_BAD_STYLE, x.ErrorNo);
+                Assert.Equal(1, x.SheetCount);
                 x.CloseBook(false);
             }
         }
