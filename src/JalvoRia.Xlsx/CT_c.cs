@@ -448,7 +448,7 @@ namespace JalvoRia.Xlsx
 
         internal void DeleteV()
         {
-            this.DELETE_DEFAULT_NODE_TAG<CT_v>(v, "v");
+            this.DELETE_DEFAULT_NODE_TAG<CT_v>(ref v, "v");
         }
 
         // セルにいろいろセット

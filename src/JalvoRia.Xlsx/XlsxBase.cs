@@ -912,7 +912,7 @@ namespace JalvoRia.Xlsx
 			LearnAttribute(reader.Name, reader.Value, ATTRNAME, false, -1);
 		}
 
-		protected void DELETE_DEFAULT_NODE_TAG<T>(T TAGNAME, string TAGSTRS) where T : XlsxBase, new()
+		protected void DELETE_DEFAULT_NODE_TAG<T>(ref T TAGNAME, string TAGSTRS) where T : XlsxBase, new()
 		{
 			if (TAGNAME != null)
 			{

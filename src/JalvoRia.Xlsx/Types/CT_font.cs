@@ -293,7 +293,7 @@ namespace JalvoRia.Xlsx
         /// </summary>
         internal void DeleteScheme()
         {
-            DELETE_DEFAULT_NODE_TAG<CT_COMMON_has_val_only>(scheme, "scheme");
+            DELETE_DEFAULT_NODE_TAG<CT_COMMON_has_val_only>(ref scheme, "scheme");
             scheme = null;
             fontKey.attr.scheme = 0;
             SetModify();
